@@ -405,7 +405,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 					}
 					// The remaining types are single-ownership. They only set addItem, and the
 					// add, charge and refresh happen once at the end of the pass.
-					if (items [itemID].type == Item.Type.Chair) {
+					if (items [itemID].type == Item.Type.Gym) {
 						if (!HasItem (items [itemID].name)) {
 							if (!houseDDs [2].options.Contains (new Dropdown.OptionData (items [itemID].name))) {
 								houseDDs [2].options.Add (new Dropdown.OptionData (items [itemID].name));

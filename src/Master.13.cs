@@ -140,7 +140,7 @@ public class LimitedItem{
 
 [Serializable]
 public class MultiMedia{
-    public enum Type { CableShow, DVD, Website, Software, VideoGame }
+    public enum Type { CableShow, DVD, Website, Software, VideoGame, CD }
     public Type type;
     public string requiredItem;
     public string effect;
