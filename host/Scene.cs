@@ -120,7 +120,7 @@ public class Scene
         {
             go.AddComponent<Image>();
         }
-        else if (name != "music" && name != "tutObjs[0]")
+        else if (name != "music" && name != "tutObjs[0]" && !name.Contains("Button"))
         {
             go.SetActive(false);
         }
