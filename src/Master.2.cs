@@ -92,13 +92,9 @@ public partial class Master : MonoBehaviour, IStoreListener {
 
 		PlayerPrefs.SetInt ("degree count", degrees.Count);
 
-		// A lone Floor entry means an empty inventory, so "inv count" is left as it was instead of
-		// being written.
-		if (inventory.Count == 1 && inventory [0].name == "Floor") {
-
-		} else {
-			PlayerPrefs.SetInt ("inv count", inventory.Count);
-		}
+		// "inv count" is written even when only the Floor is left, so what was eaten or thrown
+		// away since the last save does not come back on load.
+		PlayerPrefs.SetInt ("inv count", inventory.Count);
 		PlayerPrefs.SetInt ("business cusc", myBusiness.customerCapacity);
 		PlayerPrefs.SetInt ("business stockc", myBusiness.stockCapacity);
 		PlayerPrefs.SetInt ("business fame", myBusiness.fame);
