@@ -286,7 +286,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 				CashAdder (re.moneyAmount);
                 lifeTimeCash += re.moneyAmount;
 			} else {
-				SubtractCash (re.moneyAmount);
+				SubtractCash (-re.moneyAmount);
 			}
 			UpdateCashText ();
 		}

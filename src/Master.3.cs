@@ -496,7 +496,7 @@ public partial class Master : MonoBehaviour, IStoreListener
     public void getcancer()
     {
         aquiredDiseases.Add(diseases[0]);
-        aquiredDiseases[0].severity = 1;
+        aquiredDiseases[aquiredDiseases.Count - 1].severity = 1;
     }
 
     private void DoHourStuff()
