@@ -712,6 +712,8 @@ public partial class Master : MonoBehaviour , IStoreListener
 								{
 									Message(aquiredDiseases[i].name + " cured!");
 									aquiredDiseases.Remove(aquiredDiseases[i]);
+									// The next disease slides into this slot, so it is looked at next.
+									i--;
 								}
 								else
 								{
