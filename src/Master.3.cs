@@ -105,6 +105,12 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         //reset business stuff
         myBusiness = new Business();
+        // The factory's buttons belong to the old business.
+        foreach (GameObject g in permBusinessButts)
+        {
+            Destroy(g);
+        }
+        permBusinessButts.Clear();
         // Revoke first so the marked-down prices are restored before the sale counters are zeroed.
         if (currentSale > 0)
         {
@@ -800,13 +806,14 @@ public partial class Master : MonoBehaviour, IStoreListener
             }
         }
         hoursOfSale = time;
-        // saleCounterInst must be set before a sale is applied.
+        // Each sale counts down with a fresh counter, which RevokeSale can stop.
+        saleCounterInst = SaleCounter();
         StartCoroutine(saleCounterInst);
     }
 
     private void RevokeSale()
     {
-        // RevokeSale only adds markDown back, so it must follow a matching ApplySale.
+        // RevokeSale adds markDown back and clears it, so a later revoke adds nothing.
         if (saleCounterInst != null)
         {
             StopCoroutine(saleCounterInst);
@@ -822,6 +829,7 @@ public partial class Master : MonoBehaviour, IStoreListener
                 )
             {
                 itm.price += itm.markDown;
+                itm.markDown = 0;
             }
         }
         hoursOfSale = 0;
@@ -1017,12 +1025,11 @@ public partial class Master : MonoBehaviour, IStoreListener
                 }
                 else
                 {
-                    // An unpaid service is removed from inventory and from the list, then the scan
-                    // restarts because the list has shifted.
+                    // An unpaid service is removed from inventory and from the list; the next one has
+                    // shifted into this slot, so the scan goes on from the same index.
                     inventory.RemoveAt(FindInvIndexByName(serviceList[i].name));
                     RemoveService(serviceList[i]);
-                    PayForServices();
-                    break;
+                    i--;
                 }
             }
         }

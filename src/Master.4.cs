@@ -25,7 +25,8 @@ public partial class Master : MonoBehaviour, IStoreListener
 		  {
 			  saleText.text = "25% off! " + (Mathf.RoundToInt(hoursOfSale / 60)).ToString() + "m";
 			  yield return new WaitForSeconds(1);
-			  StartCoroutine(SaleCounter());
+			  saleCounterInst = SaleCounter();
+			  StartCoroutine(saleCounterInst);
 		  }
 	  }
 
