@@ -374,6 +374,13 @@ private void RemoveItem (int i)
 {
 	if (inventory [i].type != Item.Type.Service) { //if it is not a service
 		if (inventory [i].name != "Floor") { //if the player is not trying to throw away the floor for some reason
+			// Multimedia leaves the TV or computer list with the item.
+			if (inventory [i].type == Item.Type.MultiMedia) {
+				houseDDs [3].options.RemoveAll (o => o.text == inventory [i].name);
+				houseDDs [4].options.RemoveAll (o => o.text == inventory [i].name);
+				houseDDs [3].value = 0;
+				houseDDs [4].value = 0;
+			}
 			// A stack loses one unit per click, and the entry is deleted when the last unit goes.
 			if (inventory [i].amount <= 1) { //just remove if one, or decrement
 				inventory.RemoveAt (i);
