@@ -175,6 +175,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 		else
 		{
 			Message("You\'re too tired to do that right now.");
+			working = false;
 		}
 	}
 	public void StartClass()
@@ -293,6 +294,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 		else
 		{
 			Message("You\'re too tired to do that right now.");
+			working = false;
 		}
 	}
 	public void StartHouseUse(int timeCost, int button, string itemName)
@@ -378,6 +380,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 		else
 		{
 			Message("You\'re too tired to do that right now.");
+			working = false;
 		}
 	}
 	/// <summary>

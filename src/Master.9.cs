@@ -470,10 +470,16 @@ public partial class Master : MonoBehaviour, IStoreListener
                         }
                     }
                     else
+                    {
                         Message("You lack the required materials.");
+                        working = false;
+                    }
                 }
                 else
+                {
                     Message("You're too tired to do that right now.");
+                    working = false;
+                }
             }
             else
             {
@@ -500,6 +506,7 @@ public partial class Master : MonoBehaviour, IStoreListener
                     message = reqMissing[0].name + "- " + reqMissing[0].value + ", " + reqMissing[1].name + "- " + reqMissing[1].value + ", " + reqMissing[2].name + "- " + reqMissing[2].value + ", " + reqMissing[3].name + "- " + reqMissing[3].value;
 
                 Message("You need: " + message + ".");
+                working = false;
             }
         }
         else
@@ -524,6 +531,7 @@ public partial class Master : MonoBehaviour, IStoreListener
                 message = reqMissing[0] + ", " + reqMissing[1] + ", " + reqMissing[2] + ", and " + reqMissing[3];
 
             Message("You're missing items: " + message + ".");
+            working = false;
         }
     }
 
