@@ -42,6 +42,16 @@ public class Play : IDisposable
 
     public void Wait(double seconds) { Engine.Advance(seconds); }
 
+    public string Last { get { return messages[messages.Count - 1]; } }
+
+    /// <summary>Clicks the live button with that label on a board's panel.</summary>
+    public void Click(string field, string label)
+    {
+        commands.Buttons(field).Find(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text == label).onClick.Invoke();
+    }
+
+    public List<string> Inventory() { return master.inventory.ConvertAll(i => i.name + " x " + i.amount); }
+
     public void EndTutorial()
     {
         while (master.masterTutObj.activeSelf) master.AdvanceTutorial();
