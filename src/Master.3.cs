@@ -1248,13 +1248,12 @@ public partial class Master : MonoBehaviour, IStoreListener
                     bankBalance -= double.Parse(bankInput.text);
                     bankInput.text = string.Empty;
                     UpdateInterestRate();
-                    // The digit count of cash, not of the balance, decides whether the balance
-                    // shows in billions.
-                    if (Mathf.RoundToInt((float)cash).ToString().Length < 10)
+                    // The digit count of the balance decides whether it shows in billions.
+                    if (Mathf.RoundToInt((float)bankBalance).ToString().Length < 10)
                     {
                         bankBalanceText.text = "$" + bankBalance.ToString("n2");
                     }
-                    if (Mathf.RoundToInt((float)cash).ToString().Length >= 10)
+                    if (Mathf.RoundToInt((float)bankBalance).ToString().Length >= 10)
                     {
                         bankBalanceText.text = "$" + (bankBalance / 1000000000).ToString("n2") + "B";
                     }
@@ -1286,11 +1285,11 @@ public partial class Master : MonoBehaviour, IStoreListener
                     UpdateCashText();
                     bankInput.text = string.Empty;
                     UpdateInterestRate();
-                    if (Mathf.RoundToInt((float)cash).ToString().Length < 10)
+                    if (Mathf.RoundToInt((float)bankBalance).ToString().Length < 10)
                     {
                         bankBalanceText.text = "$" + bankBalance.ToString("n2");
                     }
-                    if (Mathf.RoundToInt((float)cash).ToString().Length >= 10)
+                    if (Mathf.RoundToInt((float)bankBalance).ToString().Length >= 10)
                     {
                         bankBalanceText.text = "$" + (bankBalance / 1000000000).ToString("n2") + "B";
                     }
