@@ -15,7 +15,7 @@ public class Scene
 {
     static readonly Dictionary<string, int> listCounts = new Dictionary<string, int> {
         { "statusBars", 4 }, { "statNumText", 4 }, { "skillTexts", 6 }, { "tradeTexts", 6 }, { "houseButtons", 7 },
-        { "houseDDs", 5 }, { "timeTexts", 7 }, { "moneyTexts", 10 }, { "permBusinessButts", 0 }
+        { "houseDDs", 5 }, { "timeTexts", 7 }, { "moneyTexts", 10 }, { "permBusinessButts", 0 }, { "cardDeck", 0 }
     };
     static readonly string[] suits = { "hearts", "spades", "clubs", "diamonds" };
     static readonly string[] faces = { "ace", "2", "3", "4", "5", "6", "7", "8", "9", "10", "jack", "queen", "king" };
