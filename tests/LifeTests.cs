@@ -85,6 +85,25 @@ public class LifeTests
     }
 
     [Fact]
+    public void TheLifeIsAutosavedEveryTenSecondsButNotInTheTutorial()
+    {
+        using (Play play = new Play())
+        {
+            play.master.cash = 5;
+            play.Wait(30);
+            play.Restart();
+            Assert.True(play.master.masterTutObj.activeSelf);
+            play.EndTutorial();
+            play.master.cash = 123;
+            play.Wait(10.5);
+            play.master.cash = 0;
+            play.Restart();
+            Assert.Equal(123d, play.master.cash);
+            Assert.Equal("Day 1 - 0:09", play.Text("dayTimeText"));
+        }
+    }
+
+    [Fact]
     public void FoodEatenDownToTheFloorStaysEatenAfterRestart()
     {
         using (Play play = new Play())
