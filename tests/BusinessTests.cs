@@ -79,9 +79,7 @@ public class BusinessTests
             play.Do("click adTextBox 0");
             Assert.Equal(5, play.master.myBusiness.fame);
             play.EndTutorial();
-            play.Set("hours", 23);
-            play.Set("mins", 59);
-            play.Wait(1.5);
+            play.NextDay();
             Assert.Equal(2 * 2, play.commands.Buttons("appTextBox").Count);
             int salary = play.Get<List<Employee>>("currentAppList")[0].salary;
             play.Do("click appTextBox 0");

@@ -5,13 +5,6 @@ using Xunit;
 
 public class DeathTests
 {
-    static string Last(Play play) { return play.messages[play.messages.Count - 1]; }
-
-    static void Call(Play play, string method, params object[] args)
-    {
-        typeof(Master).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(play.master, args);
-    }
-
     [Fact]
     public void DeathAddsTheMultiplierShowsTheSummaryAndStartsANewLife()
     {
@@ -73,16 +66,16 @@ public class DeathTests
             Assert.Contains(play.master.REDescription.text, play.master.eventDescriptions);
 
             play.master.cash = 1000;
-            Call(play, "ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Monetary, moneyAmount = -100, description = "You lose your wallet." });
+            play.Call("ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Monetary, moneyAmount = -100, description = "You lose your wallet." });
             Assert.Equal(900d, play.master.cash, 3);
             Assert.Equal("You lose your wallet.", play.master.REDescription.text);
-            Call(play, "ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Monetary, moneyAmount = 100 });
+            play.Call("ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Monetary, moneyAmount = 100 });
             Assert.Equal(1000d, play.Cash(), 3);
-            Call(play, "ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Skill, skillID = 2, effectStrength = 3 });
+            play.Call("ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Skill, skillID = 2, effectStrength = 3 });
             Assert.Equal(3, play.master.skills[2].value);
-            Call(play, "ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Trade, tradeID = 1, effectStrength = -2 });
+            play.Call("ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Trade, tradeID = 1, effectStrength = -2 });
             Assert.Equal(0, play.master.trades[1].value);
-            Call(play, "ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Business, effectStrength = 4 });
+            play.Call("ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Business, effectStrength = 4 });
             Assert.Equal(4, play.master.myBusiness.fame);
         }
     }
@@ -94,7 +87,7 @@ public class DeathTests
         {
             play.EndTutorial();
             play.Set("day", 100);
-            Call(play, "ThrowDisease");
+            play.Call("ThrowDisease");
             Assert.Single(play.master.aquiredDiseases);
             Assert.StartsWith("You get " + play.master.aquiredDiseases[0].name + "!", play.master.REDescription.text);
             play.master.aquiredDiseases.Clear();

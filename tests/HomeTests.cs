@@ -121,9 +121,7 @@ public class HomeTests
             play.master.cash = 50;
             play.EndTutorial();
             play.Set("day", 3);
-            play.Set("hours", 23);
-            play.Set("mins", 59);
-            play.Wait(1.5);
+            play.NextDay();
             Assert.Equal("Day 4 - 0:00", play.Text("dayTimeText"));
             Assert.Equal(20d, play.master.cash, 3);
             Assert.Contains("Cable x 1", play.Inventory());

@@ -5,11 +5,6 @@ using Xunit;
 
 public class LifeTests
 {
-    static void Call(Play play, string method, params object[] args)
-    {
-        typeof(Master).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(play.master, args);
-    }
-
     [Fact]
     public void ClockRunsFastPausesAndDrainsHunger()
     {

@@ -7,13 +7,6 @@ using Xunit;
 
 public class MoneyTests
 {
-    static void NextDay(Play play)
-    {
-        play.Set("hours", 23);
-        play.Set("mins", 59);
-        play.Wait(1.5);
-    }
-
     [Fact]
     public void TheBankTakesDepositsPaysWithdrawalsAndDailyInterest()
     {
@@ -29,7 +22,7 @@ public class MoneyTests
             double rate = Math.Pow(300, 0.125) / 8;
             Assert.Equal((rate * 100 / 365).ToString("0.000") + "%", play.Text("interestRateText"));
             play.EndTutorial();
-            NextDay(play);
+            play.NextDay();
             Assert.Equal(300 + 300 * rate / 365, play.Get<double>("bankBalance"), 4);
             play.Do("ToggleDirectDeposit");
             Assert.Equal("Direct Deposit: \nON", play.Text("ddText"));
@@ -74,9 +67,9 @@ public class MoneyTests
             Assert.False(play.master.codDepBut.interactable);
             Assert.Equal(2400d, play.master.cash, 3);
             play.EndTutorial();
-            for (int day = 2; day <= 10; day++) NextDay(play);
+            for (int day = 2; day <= 10; day++) play.NextDay();
             Assert.Equal(2400d, play.Cash(), 3);
-            NextDay(play);
+            play.NextDay();
             Assert.StartsWith("Day 11 - 0:0", play.Text("dayTimeText"));
             Assert.Equal("Your CD has been collected! Enjoy!", play.Last);
             Assert.Equal(2400 + payout, play.Cash(), 2);

@@ -42,6 +42,14 @@ public class Play : IDisposable
 
     public void Wait(double seconds) { Engine.Advance(seconds); }
 
+    /// <summary>Moves the clock to the last minute of the day and lets midnight pass.</summary>
+    public void NextDay()
+    {
+        Set("hours", 23);
+        Set("mins", 59);
+        Wait(1.5);
+    }
+
     public string Last { get { return messages[messages.Count - 1]; } }
 
     /// <summary>Clicks the live button with that label on a board's panel.</summary>
@@ -68,6 +76,12 @@ public class Play : IDisposable
 
     public T Get<T>(string field) { return (T)Member(field).GetValue(master); }
     public void Set(string field, object value) { Member(field).SetValue(master, value); }
+
+    /// <summary>Calls one of Master's own methods, private ones included.</summary>
+    public void Call(string method, params object[] args)
+    {
+        typeof(Master).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(master, args);
+    }
 
     static FieldInfo Member(string field)
     {

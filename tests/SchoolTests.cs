@@ -4,8 +4,6 @@ using Xunit;
 
 public class SchoolTests
 {
-    static string Last(Play play) { return play.messages[play.messages.Count - 1]; }
-
     [Fact]
     public void EnrollingAndThreeClassesGiveTheCertificateAndItsJobs()
     {
@@ -27,7 +25,7 @@ public class SchoolTests
             for (int i = 0; i < 3; i++)
             {
                 play.Do("StartClass", "wait 6");
-                Assert.Equal(i < 2 ? "You attended class!" : "You graduated ITCert school.", Last(play));
+                Assert.Equal(i < 2 ? "You attended class!" : "You graduated ITCert school.", play.Last);
             }
             Assert.Equal(40d, play.master.cash, 3);
             Assert.Equal("Day 1 - 9:00", play.Text("dayTimeText"));
@@ -43,9 +41,9 @@ public class SchoolTests
         using (Play play = new Play())
         {
             play.Do("SetMajor 2 false");
-            Assert.Equal("Req. Degrees: ITAssoc\nReq. Skills: Intelligence - 10.\nInitial fee: $8,000.00", Last(play));
+            Assert.Equal("Req. Degrees: ITAssoc\nReq. Skills: Intelligence - 10.\nInitial fee: $8,000.00", play.Last);
             play.Do("SetMajor 0 false");
-            Assert.Equal("You need $500.00 to do that.", Last(play));
+            Assert.Equal("You need $500.00 to do that.", play.Last);
             play.Set("currentLifeMultiplier", 4d);
             play.master.cash = 250;
             play.Do("PressSchoolButton", "click certTextBox 0");
@@ -54,12 +52,12 @@ public class SchoolTests
             Assert.Equal(0d, play.master.cash, 3);
             Assert.Equal("ITCert", play.master.currentMajor.name);
             play.Do("StartClass", "wait 6");
-            Assert.Equal("You need $20 to do that.", Last(play));
+            Assert.Equal("You need $20 to do that.", play.Last);
             play.Get<List<string>>("criminalRecord").Add("Pickpocket");
             play.Do("SetMajor 1 false");
-            Assert.Equal("You've been rejected due to your criminal status.", Last(play));
+            Assert.Equal("You've been rejected due to your criminal status.", play.Last);
             play.Do("StartClass");
-            Assert.Equal("You've been kicked out of school due to your criminal status.", Last(play));
+            Assert.Equal("You've been kicked out of school due to your criminal status.", play.Last);
         }
     }
 
@@ -88,7 +86,7 @@ public class SchoolTests
             play.Do("OpenFinePayBox");
             Assert.Equal("It will cost you:\n$15,000.00\nto clear your record.\n\nProceed?", play.Text("criminalRecordResetText"));
             play.Do("ClearRecord");
-            Assert.Equal("You don't have enough money to do that.", Last(play));
+            Assert.Equal("You don't have enough money to do that.", play.Last);
             play.master.cash = 20000;
             play.Do("ClearRecord");
             Assert.Equal("Criminal Record: None", play.Text("CRText"));

@@ -5,8 +5,6 @@ using Xunit;
 
 public class WorkTests
 {
-    static string Last(Play play) { return play.messages[play.messages.Count - 1]; }
-
     [Fact]
     public void JobBoardsListEachClassWithScaledPayAndApplyingChecksRequirements()
     {
@@ -26,24 +24,24 @@ public class WorkTests
             Assert.Equal(2, play.commands.Buttons("entryJobTextBox").Count);
 
             play.Do("click entryJobTextBox 1");
-            Assert.Equal("You need to have at least some dishwashing experience.", Last(play));
+            Assert.Equal("You need to have at least some dishwashing experience.", play.Last);
             play.Do("click entryJobTextBox 0");
-            Assert.Equal("You get the job.", Last(play));
+            Assert.Equal("You get the job.", play.Last);
             Assert.Equal("Dishwasher ($15.00/hr, 8 hr. shift)", play.Text("jobText"));
 
             play.master.jobs[0].experience = 10;
             play.Do("click midJobTextBox 0");
-            Assert.Equal("Req. Skills: Intelligence - 5.", Last(play));
+            Assert.Equal("Req. Skills: Intelligence - 5.", play.Last);
             play.Do("click topJobTextBox 0");
-            Assert.Equal("Req. Job Experience: Foreman - 30.\nReq. Items: Laptop.", Last(play));
+            Assert.Equal("Req. Job Experience: Foreman - 30.\nReq. Items: Laptop.", play.Last);
             play.master.skills[0].value = 5;
             play.Do("click midJobTextBox 0");
-            Assert.Equal("You get the job.", Last(play));
+            Assert.Equal("You get the job.", play.Last);
             Assert.Equal("Clerk", play.master.currentJob.name);
 
             play.Get<List<string>>("criminalRecord").Add("Pickpocket");
             play.Do("click entryJobTextBox 1");
-            Assert.Equal("This job is not for convicted criminals.", Last(play));
+            Assert.Equal("This job is not for convicted criminals.", play.Last);
             play.Do("click entryCrimeTextBox 0");
             Assert.Equal("Pickpocket", play.master.currentJob.name);
         }
@@ -77,7 +75,7 @@ public class WorkTests
             play.Do("PressJobSearchBut", "click entryJobTextBox 0", "StartWork false");
             Assert.False(play.master.workButton.interactable);
             play.Wait(14);
-            Assert.Equal("You earn $120.00 for a hard shift's work!", Last(play));
+            Assert.Equal("You earn $120.00 for a hard shift's work!", play.Last);
             Assert.Equal(120d, play.Cash(), 3);
             Assert.Equal("Current Job Experience: 1", play.Text("jobExpText"));
             Assert.Equal("Day 1 - 8:00", play.Text("dayTimeText"));
@@ -93,7 +91,7 @@ public class WorkTests
             play.Do("PressJobSearchBut", "click entryJobTextBox 0", "ToggleDirectDeposit");
             play.master.currentJob.experience = 9;
             play.Do("StartWork false", "wait 14");
-            Assert.Equal("You earn $80.00 for a hard shift's work! It's been added to your bank account.\nYou also get a 1% raise!", Last(play));
+            Assert.Equal("You earn $80.00 for a hard shift's work! It's been added to your bank account.\nYou also get a 1% raise!", play.Last);
             Assert.Equal(10.1f, play.master.currentJob.salary, 3);
             Assert.Equal(80d, play.Get<double>("bankBalance"));
             Assert.Equal(0d, play.Cash());
@@ -108,7 +106,7 @@ public class WorkTests
             play.Do("PressJobSearchBut", "click entryJobTextBox 0");
             play.master.stats[1].currentValue = 50;
             play.Do("StartWork false", "wait 14");
-            Assert.Equal("You're too tired to do that right now.", Last(play));
+            Assert.Equal("You're too tired to do that right now.", play.Last);
             Assert.Equal(0d, play.Cash());
             Assert.True(play.master.AllButtons[0].interactable);
             play.master.stats[0].currentValue = 20;
@@ -150,7 +148,7 @@ public class WorkTests
         using (Play play = new Play())
         {
             play.Do("PressJobSearchBut", "click entryJobTextBox 0", "StartWork true");
-            Assert.Equal("You earn $160.00 for a hard shift's work!", Last(play));
+            Assert.Equal("You earn $160.00 for a hard shift's work!", play.Last);
             Assert.Equal(160d, play.Cash(), 3);
             Assert.Equal("Day 1 - 8:00", play.Text("dayTimeText"));
             Assert.Equal(1, play.master.currentJob.experience);
