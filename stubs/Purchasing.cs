@@ -6,7 +6,7 @@ namespace UnityEngine.Purchasing
     public enum ProductType { Consumable }
     public enum InitializationFailureReason { PurchasingUnavailable }
     public enum PurchaseFailureReason { PurchasingUnavailable }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IStoreController { }
     public interface IExtensionProvider { }
