@@ -85,6 +85,9 @@ public class BusinessTests
             play.Do("click appTextBox 0");
             Assert.Equal(3200d - salary, play.master.cash, 3);
             Assert.Single(play.master.myBusiness.employees);
+            play.Do("click appTextBox 1");
+            Assert.Empty(play.Get<List<Employee>>("currentAppList"));
+            Assert.Equal(3200d - salary, play.master.cash, 3);
             Assert.Contains(play.master.myBusiness.employees[0].name, play.Text("empTextBox"));
             play.Do("click empTextBox 0");
             Assert.Equal(3200d - salary - salary / 2, play.master.cash, 3);

@@ -76,6 +76,10 @@ public class DeathTests
             play.Call("ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Trade, tradeID = 1, effectStrength = -2 });
             Assert.Equal(0, play.master.trades[1].value);
             play.Call("ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Business, effectStrength = 4 });
+            play.master.stats[1].currentValue = 50;
+            float mood = play.Get<float>("moodMultiplier");
+            play.Call("ExecuteRandomEvent", new RandomEvent { type = RandomEvent.Type.Stat, statID = 1, effectStrength = -20 });
+            Assert.Equal(50 - Mathf.RoundToInt(20 * mood), play.master.stats[1].currentValue);
             Assert.Equal(4, play.master.myBusiness.fame);
         }
     }

@@ -45,6 +45,9 @@ public class LifeTests
             play.Do("type shareAmount 3", "BuyShares", "getcancer", "wait 10");
             play.Get<List<Customer>>("currentCustomerList").Add(new Customer { salesResistance = 9, freeTime = 40, money = 300 });
             play.master.myBusiness.stock.Add(new Stock("Table", 2));
+            play.master.myBusiness.factorySize = 3;
+            play.master.myBusiness.factoryTradeID = 2;
+            play.master.currentJob.salary = 10.5f;
             play.Do("SaveGame true");
             Assert.Equal("Game Saved!", play.messages[play.messages.Count - 1]);
             int energy = play.master.stats[1].currentValue;
@@ -69,6 +72,9 @@ public class LifeTests
             Assert.Equal(1, m.myBusiness.customerCapacity);
             Assert.Equal("Sam Whitley", m.myBusiness.employees[0].name);
             Assert.Equal(2, m.myBusiness.stock[0].amount);
+            Assert.Equal(3, m.myBusiness.factorySize);
+            Assert.Equal(2, m.myBusiness.factoryTradeID);
+            Assert.Equal(10.5f, m.currentJob.salary);
             Assert.Equal("Alex Morgan", play.Get<List<Employee>>("currentAppList")[0].name);
             Assert.Equal(300f, play.Get<List<Customer>>("currentCustomerList")[0].money);
             Assert.Equal(stock, m.currentStockName.text);
