@@ -16,22 +16,20 @@ namespace UnityEngine
         }
 
         static Dictionary<string, object> values;
-        static string loadedFrom;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
-        /// <summary>The values, read from the file of the current data path the first time they are needed.</summary>
+        /// <summary>The values, read from the file the first time they are needed after a start or a change of data path.</summary>
         static Dictionary<string, object> Values
         {
             get
             {
-                if (values == null || loadedFrom != FilePath)
+                if (values == null)
                 {
-                    loadedFrom = FilePath;
                     values = new Dictionary<string, object>();
-                    if (File.Exists(loadedFrom))
+                    if (File.Exists(FilePath))
                     {
-                        Stored stored = JsonSerializer.Deserialize<Stored>(File.ReadAllText(loadedFrom));
+                        Stored stored = JsonSerializer.Deserialize<Stored>(File.ReadAllText(FilePath));
                         foreach (var pair in stored.ints) values[pair.Key] = pair.Value;
                         foreach (var pair in stored.floats) values[pair.Key] = pair.Value;
                         foreach (var pair in stored.strings) values[pair.Key] = pair.Value;
@@ -41,7 +39,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Drops what is held in memory, as a new run of the program would.</summary>
+        /// <summary>Drops what is held in memory, as a new run of the program or a new data path would.</summary>
         internal static void Forget() { values = null; }
 
         static T Get<T>(string key, T defaultValue)

@@ -84,7 +84,7 @@ namespace UnityEngine
         public static string persistentDataPath
         {
             get { Directory.CreateDirectory(dataPath); return dataPath; }
-            set { dataPath = value; }
+            set { dataPath = value; PlayerPrefs.Forget(); }
         }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
