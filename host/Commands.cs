@@ -81,7 +81,7 @@ public class Commands
         return match.Groups[2].Success ? ((IList)value)[int.Parse(match.Groups[2].Value)] : value;
     }
 
-    static string Label(Button button)
+    public static string Label(Button button)
     {
         Text label = button.GetComponentInChildren<Text>();
         return label != null ? label.text : button.name;
@@ -92,7 +92,8 @@ public class Commands
         return field as Button ?? ((GameObject)field).GetComponent<Button>();
     }
 
-    void Click(Button button)
+    /// <summary>Clicks as a player can: only a live, interactable button.</summary>
+    public void Click(Button button)
     {
         if (button.interactable && button.gameObject.activeInHierarchy) button.onClick.Invoke();
         else output.WriteLine("(" + Label(button) + " can't be clicked now)");

@@ -118,8 +118,8 @@ public class BusinessTests
             play.Click("factoryTextBox", "Carpentry");
             play.Click("factoryTextBox", "Factory Help");
             Assert.True(play.master.factoryHelpPanel.activeSelf);
-            for (int i = 0; i < 5; i++) play.commands.Buttons("factoryTextBox").FindAll(b => b.GetComponentInChildren<Text>().text == "Upgrade")[0].onClick.Invoke();
-            play.commands.Buttons("factoryTextBox").FindAll(b => b.GetComponentInChildren<Text>().text == "Upgrade")[1].onClick.Invoke();
+            for (int i = 0; i < 5; i++) play.Click("factoryTextBox", "Upgrade");
+            play.Click("factoryTextBox", "Upgrade", 1);
             Assert.Contains("Upgrade Factory (6) - $4500", play.Text("factoryTextBox"));
             Assert.Contains("Upgrade Factory Efficiency (2) - $1500", play.Text("factoryTextBox"));
             double cash = play.master.cash;
@@ -147,7 +147,7 @@ public class BusinessTests
             play.master.cash = 30000;
             play.Do("PressBusinessButton", "click busBuyTextBox 0", "click factoryTextBox 0", "ResetGame");
             Assert.Empty(play.master.permBusinessButts);
-            Assert.Equal(new List<string> { "Start" }, play.commands.Buttons("factoryTextBox").ConvertAll(b => b.GetComponentInChildren<Text>().text));
+            Assert.Equal(new List<string> { "Start" }, play.commands.Buttons("factoryTextBox").ConvertAll(Commands.Label));
         }
     }
 }

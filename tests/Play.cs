@@ -52,10 +52,10 @@ public class Play : IDisposable
 
     public string Last { get { return messages[messages.Count - 1]; } }
 
-    /// <summary>Clicks the live button with that label on a board's panel.</summary>
-    public void Click(string field, string label)
+    /// <summary>Clicks the nth live button with that label on a board's panel.</summary>
+    public void Click(string field, string label, int nth = 0)
     {
-        commands.Buttons(field).Find(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text == label).onClick.Invoke();
+        commands.Click(commands.Buttons(field).FindAll(b => Commands.Label(b) == label)[nth]);
     }
 
     public List<string> Inventory() { return master.inventory.ConvertAll(i => i.name + " x " + i.amount); }
