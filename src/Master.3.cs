@@ -1041,20 +1041,13 @@ public partial class Master : MonoBehaviour, IStoreListener
     {
         if (s.use == Service.UsedFor.Computer)
         {
-            // Options are removed from the highest stored index down, so earlier indices stay
-            // valid.
-            for (int i = computerServiceIndexList.Count - 1; i >= 0; i--)
-            {
-                houseDDs[4].options.RemoveAt(computerServiceIndexList[i]);
-            }
+            // The service's own entries are removed by name, as media may have left the list since.
+            houseDDs[4].options.RemoveAll(o => s.servicesRendered.Exists(r => r.name == o.text));
             houseDDs[4].value = 0;
         }
         if (s.use == Service.UsedFor.Television)
         {
-            for (int i = tvServiceIndexList.Count - 1; i >= 0; i--)
-            {
-                houseDDs[3].options.RemoveAt(tvServiceIndexList[i]);
-            }
+            houseDDs[3].options.RemoveAll(o => s.servicesRendered.Exists(r => r.name == o.text));
             houseDDs[3].value = 0;
         }
         serviceList.Remove(s);

@@ -99,15 +99,29 @@ public class HomeTests
         }
     }
 
+    static void ThrowAway(Play play, string name)
+    {
+        play.Do("PressInventoryButton", "click invTextBox " + (2 * play.master.inventory.FindIndex(i => i.name == name)));
+    }
+
     [Fact]
-    public void ThrownAwayMultimediaLeavesTheTvListAndTheTvStillWorks()
+    public void ThrownAwayMultimediaLeavesItsListAndTheServicesThereCanStillBeCancelled()
     {
         using (Play play = Furnished())
         {
-            play.Do("PressInventoryButton", "click invTextBox " + (2 * play.master.inventory.FindIndex(i => i.name == "Movie DVD")));
+            play.master.cash = 100;
+            play.Do("click servicesTextBox 1");
+            ThrowAway(play, "Movie DVD");
             Assert.Equal(new List<string> { "News Channel", "Comedy Channel" }, play.master.houseDDs[3].options.ConvertAll(o => o.text));
             play.Do("PressHouseButton 2", "wait 4");
             Assert.Equal("You gain 2 Wisdom advancement.", play.Last);
+            ThrowAway(play, "Cable");
+            ThrowAway(play, "Code Tutorial");
+            ThrowAway(play, "Internet");
+            Assert.Empty(play.master.houseDDs[3].options);
+            Assert.Empty(play.master.houseDDs[4].options);
+            Assert.DoesNotContain("Cable x 1", play.Inventory());
+            Assert.DoesNotContain("Internet x 1", play.Inventory());
         }
     }
 
