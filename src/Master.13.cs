@@ -386,6 +386,11 @@ public partial class Master : MonoBehaviour, IStoreListener {
 		if (cash < 0) {
 			cash = 0;
 		}
+		// Pay still being counted in ends at cashConfirm, so the floor holds there too.
+		if (cashConfirm < 0) {
+			cashConfirm = 0;
+			cashCurrentlyBeingAdded = 0;
+		}
 		threatBox.SetActive (true);
 		threatText.text = description;
 		UpdateCashText ();

@@ -143,6 +143,21 @@ public class WorkTests
     }
 
     [Fact]
+    public void AnArrestFineLargerThanThePayLeavesNothingRatherThanDebt()
+    {
+        using (Play play = new Play())
+        {
+            play.master.jobs[0].experience = 10;
+            play.master.skills[1].value = 20;
+            play.Do("PressJobSearchBut", "click topCrimeTextBox 0");
+            play.master.currentJob.threats = new List<Job.Threats> { Job.Threats.Police };
+            play.Do("StartWork false", "wait 14");
+            Assert.Equal("You were arrested. Your record is tarnished and you serve time in prison.", play.master.threatText.text);
+            Assert.Equal(0d, play.Cash());
+        }
+    }
+
+    [Fact]
     public void AShiftWithAnAdPaysTwiceTheRate()
     {
         using (Play play = new Play())
