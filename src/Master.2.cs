@@ -77,12 +77,14 @@ public partial class Master : MonoBehaviour, IStoreListener {
 		PlayerPrefs.SetInt ("con", skills [5].value);
 
 		for (int i = 0; i < inventory.Count; i++) {
-			// Floor entries are skipped, but the slot index i still advances, so their "inv i"
-			// keys keep whatever was stored before. "inv count" still counts them, and LoadGame
-			// reads every slot up to that count.
+			// Floor entries are saved with no amount, so whatever their "inv i" key held before
+			// is not bought back. "inv count" still counts them, and LoadGame reads every slot up
+			// to that count.
 			if (inventory [i].name != "Floor") {
 				PlayerPrefs.SetInt ("inv " + i, items.IndexOf (inventory [i]));
 				PlayerPrefs.SetInt ("invamt " + i, inventory [i].amount);
+			} else {
+				PlayerPrefs.SetInt ("invamt " + i, 0);
 			}
 		}
 

@@ -105,12 +105,16 @@ public class LifeTests
     }
 
     [Fact]
-    public void FoodEatenDownToTheFloorStaysEatenAfterRestart()
+    public void WhatWasEatenOrThrownAwayBeforeTheSaveStaysGoneAfterRestart()
     {
         using (Play play = new Play())
         {
             play.master.cash = 100;
             play.Do("PressStoreButton", "click foodTextBox 0", "SaveGame false", "PressHouseButton 1", "SaveGame false");
+            play.Restart();
+            Assert.Equal(new[] { "Floor" }, play.master.inventory.ConvertAll(i => i.name).ToArray());
+            play.master.cash = 100000;
+            play.Do("BuyHouse 0", "PressStoreButton", "click bedsTextBox 0", "SaveGame false", "PressInventoryButton", "click invTextBox 0", "SaveGame false");
             play.Restart();
             Assert.Equal(new[] { "Floor" }, play.master.inventory.ConvertAll(i => i.name).ToArray());
         }
