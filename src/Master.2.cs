@@ -402,8 +402,15 @@ public partial class Master : MonoBehaviour, IStoreListener {
 
 		// BuyItem is called with true, which presumably marks a load, so restoring items does not
 		// charge cash again.
-		for (int i = 0; i < PlayerPrefs.GetInt ("inv count"); i++) {
-			BuyItem (PlayerPrefs.GetInt ("inv " + i), PlayerPrefs.GetInt ("invamt " + i), true);
+		// Devices come back first, so the services and media bought before a device was
+		// replaced at the end of the inventory are not refused.
+		for (int pass = 0; pass < 2; pass++) {
+			for (int i = 0; i < PlayerPrefs.GetInt ("inv count"); i++) {
+				Item.Type type = items [PlayerPrefs.GetInt ("inv " + i)].type;
+				if ((type == Item.Type.Service || type == Item.Type.MultiMedia) == (pass == 1)) {
+					BuyItem (PlayerPrefs.GetInt ("inv " + i), PlayerPrefs.GetInt ("invamt " + i), true);
+				}
+			}
 		}
 
 		for (int i = 0; i < PlayerPrefs.GetInt ("degree count"); i++) {

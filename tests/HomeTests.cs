@@ -126,6 +126,24 @@ public class HomeTests
     }
 
     [Fact]
+    public void WhatWasBoughtForAReplacedTvComesBackWithItAfterRestart()
+    {
+        using (Play play = Furnished())
+        {
+            play.master.cash = 1000;
+            play.Do("click electronicsTextBox 2", "SaveGame false");
+            List<string> owned = play.Inventory();
+            play.Restart();
+            List<string> loaded = play.Inventory();
+            owned.Sort();
+            loaded.Sort();
+            Assert.Equal(owned, loaded);
+            Assert.Equal(new List<string> { "Movie DVD", "News Channel", "Comedy Channel" }, play.master.houseDDs[3].options.ConvertAll(o => o.text));
+            Assert.Equal(new List<string> { "Code Tutorial" }, play.master.houseDDs[4].options.ConvertAll(o => o.text));
+        }
+    }
+
+    [Fact]
     public void UnpaidServicesAreDroppedAndEachServiceIsBilledOnce()
     {
         using (Play play = Furnished())
