@@ -261,6 +261,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 			cash = PlayerPrefs.GetFloat("cash");
 			bankBalance = PlayerPrefs.GetFloat ("bank");
 		}
+		UpdateInterestRate ();
 
 		// Three save formats are tried in order: the current string keys, the "_fixed" string
 		// keys, then the float keys. If none exists, both values start at 0.

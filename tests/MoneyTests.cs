@@ -26,6 +26,13 @@ public class MoneyTests
             Assert.Equal(300 + 300 * rate / 365, play.Get<double>("bankBalance"), 4);
             play.Do("ToggleDirectDeposit");
             Assert.Equal("Direct Deposit: \nON", play.Text("ddText"));
+
+            double balance = play.Get<double>("bankBalance");
+            play.Do("SaveGame false");
+            play.Restart();
+            play.EndTutorial();
+            play.NextDay();
+            Assert.Equal(balance + balance * (Math.Pow(balance, 0.125) / 8) / 365, play.Get<double>("bankBalance"), 4);
         }
     }
 
