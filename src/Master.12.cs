@@ -494,6 +494,7 @@ using UnityEngine;
                                            Message ("You buy 1 share.");
                                        }
                                    } else {
+                                       stockShares.RemoveAt (stockShares.Count - 1);
                                        Message ("Something went wrong! Please try again.");
                                    }
                                } else {
@@ -533,6 +534,7 @@ using UnityEngine;
                                            Message ("You buy 1 share.");
                                        }
                                    } else {
+                                       stockShares.RemoveAt (stockShares.Count - 1);
                                        Message ("Something went wrong! Please try again.");
                                    }
                                } else {

@@ -51,6 +51,10 @@ public class CasinoTests
             play.Do("type shareAmount 4", "ShortShares");
             Assert.Equal("You buy 4 shares (short).", play.Last);
             Assert.Equal("Held: 14", play.Text("shareDisplay"));
+            play.Do("type shareAmount -5", "BuyShares");
+            Assert.Equal("Something went wrong! Please try again.", play.Last);
+            play.Do("type shareAmount -5", "ShortShares");
+            Assert.Equal("Held: 14", play.Text("shareDisplay"));
             Assert.Equal(100000 - 14 * price, play.master.cash, 3);
 
             play.EndTutorial();
