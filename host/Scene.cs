@@ -15,7 +15,7 @@ public class Scene
 {
     static readonly Dictionary<string, int> listCounts = new Dictionary<string, int> {
         { "statusBars", 4 }, { "statNumText", 4 }, { "skillTexts", 6 }, { "tradeTexts", 6 }, { "houseButtons", 7 },
-        { "houseDDs", 5 }, { "timeTexts", 7 }, { "moneyTexts", 10 }, { "permBusinessButts", 0 }, { "cardDeck", 0 }
+        { "houseDDs", 5 }, { "timeTexts", 10 }, { "moneyTexts", 10 }, { "permBusinessButts", 0 }, { "cardDeck", 0 }
     };
     static readonly string[] suits = { "hearts", "spades", "clubs", "diamonds" };
     static readonly string[] faces = { "ace", "2", "3", "4", "5", "6", "7", "8", "9", "10", "jack", "queen", "king" };
@@ -57,6 +57,10 @@ public class Scene
                     list.Add(scene.MakeField(field.Name + "[" + i + "]", type.GetGenericArguments()[0]));
             }
         }
+        foreach (string chip in new[] { "$1", "$5", "$25", "$100", "$500", "$1k", "$5k", "$10k", "$50k", "$100k", "$500k", "$1m" })
+            scene.master.chipValue.options.Add(new Dropdown.OptionData(chip));
+        foreach (string plan in new[] { "$500+, 10 days", "$2,000+, 25 days", "$10,000+, 50 days", "$25,000+, 100 days" })
+            scene.master.codOptions.options.Add(new Dropdown.OptionData(plan));
         for (int i = 1; i < scene.master.tutObjs.Count; i++)
             scene.master.tutObjs[i].SetActive(false);
         EventSystem.current = scene.Make("EventSystem", null).AddComponent<EventSystem>();

@@ -37,10 +37,10 @@ public class CasinoTests
             play.master.stockWindow.SetActive(true);
             play.Do("PressStockButton", "SwitchCurrentStockTimeSetting weeks");
             Assert.Equal(140, play.master.graphLine.positionCount);
-            Assert.Equal("0.8d", play.Text("timeTexts[1]"));
+            Assert.Equal("7.0d", play.Text("timeTexts[9]"));
             play.Do("SwitchCurrentStockTimeSetting months");
             Assert.Equal(100, play.master.graphLine.positionCount);
-            Assert.Equal("3d", play.Text("timeTexts[1]"));
+            Assert.Equal("30d", play.Text("timeTexts[9]"));
             play.Do("SwitchCurrentStockTimeSetting days");
             Assert.Equal("OPEN", play.Text("timeTexts[0]"));
             Assert.Equal(stocks[0].currentPrice.ToString("c2"), play.Text("currentStockPrice"));
