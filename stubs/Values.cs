@@ -78,7 +78,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LifeSimGame");
+        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "LifeSimGame");
 
         /// <summary>Where saves go; created on first use. Tests point it at their own folder.</summary>
         public static string persistentDataPath
