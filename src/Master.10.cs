@@ -533,15 +533,10 @@ public partial class Master : MonoBehaviour, IStoreListener {
 									// Only one service per device type is allowed. The player has
 									// to remove the existing one first.
 									if (HasServiceType (Service.UsedFor.Television) == false) {
-										tvServiceIndexList.Clear ();
 										foreach (RenderedServiceItem renderedItem in items [itemID].service.servicesRendered) {
 											if (!houseDDs [3].options.Contains (new Dropdown.OptionData (renderedItem.name))) {
 												Dropdown.OptionData dataToAdd = new Dropdown.OptionData (renderedItem.name);
 												houseDDs [3].options.Add (dataToAdd);
-												// Records where each rendered service landed in the
-												// TV dropdown. The list is cleared first because it
-												// describes only the current service.
-												tvServiceIndexList.Add (houseDDs [3].options.IndexOf (dataToAdd));
 											}
 										}
 										addItem = true;
@@ -555,12 +550,10 @@ public partial class Master : MonoBehaviour, IStoreListener {
 							if (items [itemID].service.use == Service.UsedFor.Computer) {
 								if (HasItemType (Item.Type.Computer)) {
 									if (HasServiceType (Service.UsedFor.Computer) == false) {
-										computerServiceIndexList.Clear ();
 										foreach (RenderedServiceItem renderedItem in items [itemID].service.servicesRendered) {
 											if (!houseDDs [4].options.Contains (new Dropdown.OptionData (renderedItem.name))) {
 												Dropdown.OptionData dataToAdd = new Dropdown.OptionData (renderedItem.name);
 												houseDDs [4].options.Add (dataToAdd);
-												computerServiceIndexList.Add (houseDDs [4].options.IndexOf (dataToAdd));
 											}
 										}
 										addItem = true;

@@ -118,7 +118,6 @@ public partial class Master : MonoBehaviour, IStoreListener {
 	// Services
 	private List<string> applianceList = new List<string>();
 	private List<Service> serviceList = new List<Service>();
-	private List<int> tvServiceIndexList = new List<int>(), computerServiceIndexList = new List<int>();
 	private float moodMultiplier = 1f;
 	public Text tvButtonText, compButtonText, bedButtonText;
 	// Employees
