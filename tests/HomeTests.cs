@@ -15,6 +15,11 @@ public class HomeTests
         return play;
     }
 
+    static void ThrowAway(Play play, string name)
+    {
+        play.Do("PressInventoryButton", "click invTextBox " + (2 * play.master.inventory.FindIndex(i => i.name == name)));
+    }
+
     [Fact]
     public void SleepingEatingAndUsingTheHomeGiveTheirGains()
     {
@@ -93,15 +98,10 @@ public class HomeTests
             Assert.Equal(20d, play.Cash(), 3);
             play.Do("click invTextBox 0");
             Assert.Equal("You can't throw that away.", play.Last);
-            play.Do("PressInventoryButton", "click invTextBox " + (2 * play.master.inventory.FindIndex(i => i.name == "Cable")));
+            ThrowAway(play, "Cable");
             Assert.DoesNotContain("Cable x 1", play.Inventory());
-            Assert.Equal(new List<string> { "Movie DVD" }, play.master.houseDDs[3].options.ConvertAll(o => o.text));
+            Assert.Equal(new List<string> { "Movie DVD" }, Play.Options(play.master.houseDDs[3]));
         }
-    }
-
-    static void ThrowAway(Play play, string name)
-    {
-        play.Do("PressInventoryButton", "click invTextBox " + (2 * play.master.inventory.FindIndex(i => i.name == name)));
     }
 
     [Fact]
@@ -112,7 +112,7 @@ public class HomeTests
             play.master.cash = 100;
             play.Do("click servicesTextBox 1");
             ThrowAway(play, "Movie DVD");
-            Assert.Equal(new List<string> { "News Channel", "Comedy Channel" }, play.master.houseDDs[3].options.ConvertAll(o => o.text));
+            Assert.Equal(new List<string> { "News Channel", "Comedy Channel" }, Play.Options(play.master.houseDDs[3]));
             play.Do("PressHouseButton 2", "wait 4");
             Assert.Equal("You gain 2 Wisdom advancement.", play.Last);
             ThrowAway(play, "Cable");
@@ -138,8 +138,8 @@ public class HomeTests
             owned.Sort();
             loaded.Sort();
             Assert.Equal(owned, loaded);
-            Assert.Equal(new List<string> { "Movie DVD", "News Channel", "Comedy Channel" }, play.master.houseDDs[3].options.ConvertAll(o => o.text));
-            Assert.Equal(new List<string> { "Code Tutorial" }, play.master.houseDDs[4].options.ConvertAll(o => o.text));
+            Assert.Equal(new List<string> { "Movie DVD", "News Channel", "Comedy Channel" }, Play.Options(play.master.houseDDs[3]));
+            Assert.Equal(new List<string> { "Code Tutorial" }, Play.Options(play.master.houseDDs[4]));
         }
     }
 

@@ -58,6 +58,8 @@ public class Play : IDisposable
         commands.Click(commands.Buttons(field).FindAll(b => Commands.Label(b) == label)[nth]);
     }
 
+    public static List<string> Options(UnityEngine.UI.Dropdown dropdown) { return dropdown.options.ConvertAll(o => o.text); }
+
     public List<string> Inventory() { return master.inventory.ConvertAll(i => i.name + " x " + i.amount); }
 
     public void EndTutorial()

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class StoreTests
 {
-    static List<string> Options(Dropdown dropdown) { return dropdown.options.ConvertAll(o => o.text); }
-
     [Fact]
     public void TheStoreSellsOneOfEachKindIntoTheHome()
     {
@@ -28,9 +25,9 @@ public class StoreTests
             Assert.Equal(new List<string> { "Apple x 6", "Study Guide x 10", "Dumbbells x 1", "Big TV x 1", "Laptop x 1", "King Bed x 1", "DVD Player x 1",
                 "Hammer x 1", "Lockpick Set x 1", "Movie DVD x 1", "Code Tutorial x 1", "Cable x 1", "Internet x 1" }, play.Inventory());
             Assert.Equal("House - Space: 11/15", play.Text("houseText"));
-            Assert.Equal(new List<string> { "Dumbbells" }, Options(play.master.houseDDs[2]));
-            Assert.Equal(new List<string> { "Movie DVD", "News Channel", "Comedy Channel" }, Options(play.master.houseDDs[3]));
-            Assert.Equal(new List<string> { "Code Tutorial", "Online Course" }, Options(play.master.houseDDs[4]));
+            Assert.Equal(new List<string> { "Dumbbells" }, Play.Options(play.master.houseDDs[2]));
+            Assert.Equal(new List<string> { "Movie DVD", "News Channel", "Comedy Channel" }, Play.Options(play.master.houseDDs[3]));
+            Assert.Equal(new List<string> { "Code Tutorial", "Online Course" }, Play.Options(play.master.houseDDs[4]));
             Assert.Equal("Sleep Once\n(King Bed)", play.Text("bedButtonText"));
             Assert.Equal("Watch TV\n(Big TV)", play.Text("tvButtonText"));
             Assert.Equal(100000d - 20000 - 5 * 6 - 200 - 100 - 150 - 600 - 400 - 100 - 900 - 60 - 25 - 200 - 20 - 35 - 30 - 40, play.master.cash, 3);
