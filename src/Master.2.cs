@@ -37,25 +37,31 @@ public partial class Master : MonoBehaviour, IStoreListener {
 
 		PlayerPrefs.SetString ("bank", bankBalance.ToString ("r"));
 
-		// The job is saved only when its name is found in jobs; otherwise no currentJobID is
-		// written and LoadGame creates a fresh Job.
+		// The job is saved only when its name is found in jobs; otherwise currentJobID is
+		// written as -1 and LoadGame creates a fresh Job.
 		if (FindJobByName (currentJob.name) != -1) {
 			PlayerPrefs.SetInt ("currentJobID", FindJobByName (currentJob.name));
 			PlayerPrefs.SetFloat ("currentJobSalary", currentJob.salary);
 			PlayerPrefs.SetInt ("currentJobExp", currentJob.experience);
+		} else {
+			PlayerPrefs.SetInt ("currentJobID", -1);
 		}
 
-		// A major with an initialFee of 0 is treated as no major, so currentMajorID stays
-		// unwritten and LoadGame leaves currentMajor untouched.
+		// A major with an initialFee of 0 is treated as no major, so currentMajorID is
+		// deleted and LoadGame leaves currentMajor untouched.
 		if (currentMajor.initialFee > 0) {
 			PlayerPrefs.SetInt ("currentMajorID", FindMajorByName (currentMajor.name));
 			PlayerPrefs.SetInt ("currentMajorHours", currentMajor.creditHours);
+		} else {
+			PlayerPrefs.DeleteKey ("currentMajorID");
 		}
 
-		// Homeless writes no house index. Keys are never deleted here, so a currentHouseID left by
-		// an earlier save still exists and is restored on load.
+		// Homeless writes no house index, and a currentHouseID left by an earlier save is
+		// deleted, so it is not restored on load.
 		if (currentHouse.name != "Homeless") {
 			PlayerPrefs.SetInt ("currentHouseID", houses.IndexOf(currentHouse));
+		} else {
+			PlayerPrefs.DeleteKey ("currentHouseID");
 		}
 
 		PlayerPrefs.SetInt ("hp", stats [0].currentValue);
