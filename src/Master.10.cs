@@ -140,8 +140,8 @@ public partial class Master : MonoBehaviour, IStoreListener {
 					// The fee is initialFee * ((1 + currentLifeMultiplier) / 10) when the
 					// multiplier is positive, and the plain initialFee otherwise. The same
 					// expression is repeated wherever the fee is checked, charged or shown, so
-					// change all of them together.
-					if (cash >= majors [majorID].initialFee * (currentLifeMultiplier > 0 ? (1 + currentLifeMultiplier) / 10 : 1)) {
+					// change all of them together. A major already paid for needs no cash.
+					if (majors [majorID].paidFor || cash >= majors [majorID].initialFee * (currentLifeMultiplier > 0 ? (1 + currentLifeMultiplier) / 10 : 1)) {
 						currentMajor = majors [majorID];
 
 						// A major's fee is charged only once. Switching back to a major already
@@ -180,7 +180,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 						if (reqSkills.Count > 0)
 							messages.Add (reqSkillMessage);
 					}
-					if (cash < majors [majorID].initialFee * (currentLifeMultiplier > 0 ? (1 + currentLifeMultiplier) / 10 : 1)) {
+					if (!majors [majorID].paidFor && cash < majors [majorID].initialFee * (currentLifeMultiplier > 0 ? (1 + currentLifeMultiplier) / 10 : 1)) {
 						messages.Add ("Initial fee: " + (majors [majorID].initialFee * (currentLifeMultiplier > 0 ? (1 + currentLifeMultiplier) / 10 : 1)).ToString ("c2"));
 					}
 					string bigMessage = string.Empty;

@@ -53,11 +53,22 @@ public class SchoolTests
             Assert.Equal("ITCert", play.master.currentMajor.name);
             play.Do("StartClass", "wait 6");
             Assert.Equal("You need $20 to do that.", play.Last);
+            play.Do("SaveGame true");
             play.Get<List<string>>("criminalRecord").Add("Pickpocket");
             play.Do("SetMajor 1 false");
             Assert.Equal("You've been rejected due to your criminal status.", play.Last);
             play.Do("StartClass");
             Assert.Equal("You've been kicked out of school due to your criminal status.", play.Last);
+
+            // The dropped major stays dropped after a restart, and going back to it once the
+            // record is clear costs nothing, as it was paid for.
+            play.Do("SaveGame true");
+            play.Restart();
+            Assert.Equal("Current Major: \n\n\nCurrent Progress: \n0/0", play.Text("majorText"));
+            play.Get<List<string>>("criminalRecord").Clear();
+            play.Do("SetMajor 0 false");
+            Assert.Equal("ITCert", play.master.currentMajor.name);
+            Assert.Equal(0d, play.master.cash, 3);
         }
     }
 
