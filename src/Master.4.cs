@@ -144,7 +144,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 		  }
 		  else
 		  {
-	 		b = int.Parse(BJBetField.text);
+	 		int.TryParse(BJBetField.text, out b);
 			  if (b >= 5 && b <= 1000000)
 			  {
 				  if (cash >= b)
@@ -244,7 +244,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 			  if (currentCardsAceLow == 21 || (ace == true && currentCardsAceLow + 10 == 21))
 			  {
 				  Message("Blackjack!");
-				  CashAdder(currentBlackJackBet * 1.5f);
+				  CashAdder(currentBlackJackBet * 2.5f);
 				  currentBlackJackBet = 0;
 				  BJStart.interactable = true;
 				  BJHit.interactable = false;
@@ -396,7 +396,8 @@ public partial class Master : MonoBehaviour, IStoreListener
 	  {
 		  if(highLowBetInput.text.Length > 0)
 		  {
-			  int b = int.Parse(highLowBetInput.text);
+			  int b;
+			  int.TryParse(highLowBetInput.text, out b);
 			  if(cash - b >= 0 && b > 0)
 			  {
 				  SubtractCash(b);

@@ -145,7 +145,12 @@ public class CasinoTests
             Assert.Equal("You must bet between $5 and $1m.", play.Last);
             play.Do("type BJBetField 5000", "StartBlackJackGame");
             Assert.Equal("You need more cash to place that bet!", play.Last);
-            double cash = 1000;
+            // A dealt blackjack gives the bet back and half as much again.
+            play.Set("currentDeck", new List<string> { "2", "3", "ace", "king" }.ConvertAll(f => play.master.cardDeck.Find(c => c.name.StartsWith(f + "_"))));
+            play.Do("type BJBetField 10", "StartBlackJackGame");
+            Assert.Equal("Blackjack!", play.Last);
+            double cash = 1015;
+            Assert.Equal(cash, play.Cash(), 3);
             for (int hand = 0; hand < 6; hand++)
             {
                 play.Do("type BJBetField 10", "StartBlackJackGame");
@@ -155,7 +160,7 @@ public class CasinoTests
                 Assert.Same(play.master.cardBack, dealer[0].GetComponent<Image>().sprite);
                 if (Best(player) == 21)
                 {
-                    cash += 5;
+                    cash += 15;
                     Assert.Equal(cash, play.Cash(), 3);
                     continue;
                 }
@@ -167,7 +172,7 @@ public class CasinoTests
                     Assert.Equal(cash, play.Cash(), 3);
                     continue;
                 }
-                if (!play.master.BJStand.interactable) { cash += 5; Assert.Equal(cash, play.Cash(), 3); continue; }
+                if (!play.master.BJStand.interactable) { cash += 15; Assert.Equal(cash, play.Cash(), 3); continue; }
                 play.Do("BlackJackStand");
                 int dealerBest = Best(dealer) > 21 ? 0 : Best(dealer);
                 Assert.True(dealerBest >= 17 || dealerBest == 0);
