@@ -97,11 +97,14 @@ public partial class Master : MonoBehaviour, IStoreListener
             }
             else //standard catalog
             {
-                // Catalog stock always adds a new entry, even when that name is already stocked.
-                // FindStockIndexByName then returns the first match, so the amount is set on the
-                // older entry.
-                myBusiness.stock.Add(new Stock(items[i].name, 1));
-                myBusiness.stock[FindStockIndexByName(items[i].name)].amount = amount;
+                // A name already stocked gets the amount added to its entry.
+                if (InStock(items[i].name))
+                    myBusiness.stock[FindStockIndexByName(items[i].name)].amount += amount;
+                else
+                {
+                    myBusiness.stock.Add(new Stock(items[i].name, 1));
+                    myBusiness.stock[FindStockIndexByName(items[i].name)].amount = amount;
+                }
 
                 if (!working)
                     SetUpBusiness();
