@@ -374,12 +374,12 @@ public partial class Master : MonoBehaviour, IStoreListener {
 			}
 		} else {
 			// No saved market means a first run, so ten stocks with random three-letter names are
-			// created. Random.Range with ints excludes its upper bound, so with length - 1 the
-			// letter 'z' is never picked.
+			// created. Random.Range with ints excludes its upper bound, so every letter can be
+			// picked.
 			for (int i = 0; i < 10; i++) {
-				stockHolder.Add(GenerateStock (alphabet[UnityEngine.Random.Range(0, alphabet.Length - 1)].ToString() + 
-					alphabet[UnityEngine.Random.Range(0, alphabet.Length - 1)] + 
-					alphabet[UnityEngine.Random.Range(0, alphabet.Length - 1)]));
+				stockHolder.Add(GenerateStock (alphabet[UnityEngine.Random.Range(0, alphabet.Length)].ToString() + 
+					alphabet[UnityEngine.Random.Range(0, alphabet.Length)] + 
+					alphabet[UnityEngine.Random.Range(0, alphabet.Length)]));
 			}
 			for (int i = 0; i < stockHolder.Count; i++) {
 				UpdateStock (stockHolder [i]);

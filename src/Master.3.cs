@@ -156,10 +156,10 @@ public partial class Master : MonoBehaviour, IStoreListener
         for (int i = 0; i < 10; i++)
         {
             // Range(int,int) excludes its upper bound, so letters come from index 0 to
-            // alphabet.Length - 2.
-            stockHolder.Add(GenerateStock(alphabet[UnityEngine.Random.Range(0, alphabet.Length - 1)].ToString()
-                + alphabet[UnityEngine.Random.Range(0, alphabet.Length - 1)].ToString()
-                + alphabet[UnityEngine.Random.Range(0, alphabet.Length - 1)].ToString()));
+            // alphabet.Length - 1.
+            stockHolder.Add(GenerateStock(alphabet[UnityEngine.Random.Range(0, alphabet.Length)].ToString()
+                + alphabet[UnityEngine.Random.Range(0, alphabet.Length)].ToString()
+                + alphabet[UnityEngine.Random.Range(0, alphabet.Length)].ToString()));
         }
         // Indices are assigned only after all ten stocks exist, so each stock's index matches its
         // position in stockHolder.

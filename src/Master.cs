@@ -293,9 +293,9 @@ public partial class Master : MonoBehaviour, IStoreListener {
             for(int i = 0; i < 10; i++)
             {
                 stockHolder.Add(
-                    GenerateStock(alphabet[UnityEngine.Random.Range(0, alphabet.Length - 1)].ToString()
-                    + alphabet[UnityEngine.Random.Range(0, alphabet.Length - 1)].ToString()
-                    + alphabet[UnityEngine.Random.Range(0, alphabet.Length - 1)].ToString()));
+                    GenerateStock(alphabet[UnityEngine.Random.Range(0, alphabet.Length)].ToString()
+                    + alphabet[UnityEngine.Random.Range(0, alphabet.Length)].ToString()
+                    + alphabet[UnityEngine.Random.Range(0, alphabet.Length)].ToString()));
             }
             
 			for(int i = 0; i < stockHolder.Count; i++)
