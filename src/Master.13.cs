@@ -359,14 +359,14 @@ public partial class Master : MonoBehaviour, IStoreListener {
 		}
 		if (threat == Job.Threats.Injury_Stab) {
 			UpdateStatus (0, -Mathf.RoundToInt (stats [0].maxValue * 0.6f));
-			UpdateStatus (3, -Mathf.RoundToInt (stats [0].maxValue * 0.5f));
+			UpdateStatus (3, -Mathf.RoundToInt (stats [3].maxValue * 0.5f));
 			UpdateAllStatusBars();
 			SubtractCash (job.salary * (job.hours-2));
 			description = "You were stabbed!";
 		}
 		if (threat == Job.Threats.Injury_Shoot) {
 			UpdateStatus (0, -Mathf.RoundToInt (stats [0].maxValue * 0.9f));
-			UpdateStatus (3, -Mathf.RoundToInt (stats [0].maxValue * 0.7f));
+			UpdateStatus (3, -Mathf.RoundToInt (stats [3].maxValue * 0.7f));
 			UpdateAllStatusBars();
 			SubtractCash (job.salary * (job.hours-2));
 			description = "You were shot!";
