@@ -274,9 +274,9 @@ using UnityEngine;
 
                void UpdateStatus(int statID, int amt)
                {
-                   // With enough headroom the amount is scaled by moodMultiplier. Otherwise the
-                   // stat is filled exactly to its maximum.
-                   if (stats [statID].maxValue - stats [statID].currentValue >= amt) {
+                   // With enough headroom for the amount scaled by moodMultiplier, that is added.
+                   // Otherwise the stat is filled exactly to its maximum.
+                   if (stats [statID].maxValue - stats [statID].currentValue >= Mathf.RoundToInt (amt * moodMultiplier)) {
                        stats [statID].currentValue += Mathf.RoundToInt (amt * moodMultiplier);
                    } else {
                        stats [statID].currentValue += stats [statID].maxValue - stats [statID].currentValue;
