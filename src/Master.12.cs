@@ -572,9 +572,10 @@ using UnityEngine;
                        graphLine.positionCount = count;
                        for (int i = 0; i < count; i++) {
                            // Prices are normalized into a 0–3.71 vertical band between the lowest
-                           // and highest values, then shifted into the chart's frame.
+                           // and highest values, then shifted into the chart's frame. Flat prices
+                           // lie at the bottom.
                            double n = 3.71f * (cpToUse [i] - lowest);
-                           double q = n / (highest - lowest);
+                           double q = highest > lowest ? n / (highest - lowest) : 0;
                            if (daysWeeksMonths != "days") {
                                graphLine.SetPosition (i, new Vector3 (-3.05f + i / ((count + 1) / 6.16f), (float)(q - 1.44f) * 0.97f, -8));
                            } else {
