@@ -803,6 +803,10 @@ using UnityEngine;
                        // exception is a name already in stockHolder, which keeps stepping even
                        // below zero.
                        if (sms.currentPrice > 0 || FindStockMarketIndexByName(sms.name) != -1) {
+                           // Volume is a divisor here, so it is kept at 1 or more.
+                           if (sms.volume <= 0) {
+                               sms.volume = 1;
+                           }
                            sms.currentPrice += Random.Range (-1f, 1f) * sms.volatility * (sms.currentPrice / sms.volume);
                            yesterday.Add (sms.currentPrice);
                            sms.volume = (int)Random.Range ((float)(sms.currentPrice * sms.volatility), (float)(sms.currentPrice * sms.volatility * 2d));

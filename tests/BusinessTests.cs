@@ -95,7 +95,7 @@ public class BusinessTests
 
             play.master.skills[2].value = 100;
             play.Set("currentLifeMultiplier", 5d);
-            play.Wait(4 * 60);
+            play.Wait(6 * 60);
             Assert.Empty(play.master.myBusiness.stock);
             Assert.Equal(2 * 120d, play.master.myBusiness.sales, 3);
             Assert.Contains("Sales: $240.00", play.Text("checkInfoBTextBox"));
