@@ -66,34 +66,34 @@ public partial class Master : MonoBehaviour , IStoreListener
 
 	/// <summary>
 	/// Runs one game minute per call and then starts a fresh coroutine for the next minute instead
-	/// of looping. currentHour counts minutes despite its name, from 1 up to hours * 60.
+	/// of looping. currentMinute counts from 1 up to hours * 60.
 	/// </summary>
-	public IEnumerator Work(int currentHour)
+	public IEnumerator Work(int currentMinute)
 	{
 		// The condition parses as (enough energy AND first minute) OR any later minute, so energy
 		// is checked once at the start and the shift always finishes once begun, even if energy
 		// runs out partway.
-		if(stats[1].currentValue >= currentJob.hours * 10 && currentHour == 1 || currentHour > 1)
+		if(stats[1].currentValue >= currentJob.hours * 10 && currentMinute == 1 || currentMinute > 1)
 		{
-			if(currentHour == 1)
+			if(currentMinute == 1)
 			{
 				fastForward = false;
 				NormalSpeedButton.SetActive(false);
 				FFButton.GetComponent<Button>().interactable = false;
 				pause = true;
 			}
-			if(currentHour <= currentJob.hours * 60)
+			if(currentMinute <= currentJob.hours * 60)
 			{
 				workButton.interactable = false;
 				workButtonAds.interactable = false;
 				// About 0.028 real seconds per game minute, so an 8-hour shift of 480 minutes
 				// takes roughly 13 seconds.
 				yield return new WaitForSeconds(0.016f + 0.012f);
-				workProgFill.fillAmount = (float)currentHour / (float)(currentJob.hours * 60);
+				workProgFill.fillAmount = (float)currentMinute / (float)(currentJob.hours * 60);
 				AdvanceTime("minutes", 1, true);
 				// Every 60th minute costs energy and hunger; if hunger is too low to pay, health
 				// drops by 3 instead.
-				if(currentHour % 60 == 0)
+				if(currentMinute % 60 == 0)
 				{
 					stats[1].currentValue -= Mathf.RoundToInt(10 * moodMultiplier);
 					if(stats[2].currentValue > 6 * moodMultiplier)
@@ -103,9 +103,9 @@ public partial class Master : MonoBehaviour , IStoreListener
 					else 
 					{UpdateStatus(0,-3);}
 				}
-				currentHour++;
+				currentMinute++;
 				UpdateAllStatusBars();
-				StartCoroutine(Work(currentHour));
+				StartCoroutine(Work(currentMinute));
 			}
 			else
 			{
@@ -216,12 +216,12 @@ public partial class Master : MonoBehaviour , IStoreListener
 			Message("You've been kicked out of school due to your criminal status.");
 		}
 	}
-	public IEnumerator GoToClass(int currentHour)
+	public IEnumerator GoToClass(int currentMinute)
 	{
 		// Same first-minute-only energy check as Work; 30 energy matches 3 hours at 10 per hour.
-		if(stats[1].currentValue >= 30 && currentHour == 1 || currentHour > 1)
+		if(stats[1].currentValue >= 30 && currentMinute == 1 || currentMinute > 1)
 		{
-			if(currentHour == 1)
+			if(currentMinute == 1)
 			{
 				fastForward = false;
 				NormalSpeedButton.SetActive(false);
@@ -230,20 +230,20 @@ public partial class Master : MonoBehaviour , IStoreListener
 				foreach(GameObject SIB in SchoolInstButtons)
 					SIB.GetComponent<Button>().interactable = false;
 			}
-			if(currentHour <= 180)
+			if(currentMinute <= 180)
 			{
 				// Tuition is charged on the first minute only, after the energy check has passed,
 				// so a tired player is never charged.
-				if(currentHour == 1)
+				if(currentMinute == 1)
 				{
 					SubtractCash(currentMajor.costPerClass);
 					UpdateCashText();
 				}
 				classButton.interactable = false;
 				yield return new WaitForSeconds(0.016f + 0.012f);
-				classProgFill.fillAmount = currentHour / 180f;
+				classProgFill.fillAmount = currentMinute / 180f;
 				AdvanceTime("minutes", 1, true);
-				if(currentHour % 60 == 0)
+				if(currentMinute % 60 == 0)
 				{
 					stats[1].currentValue -= Mathf.RoundToInt(10 * moodMultiplier);
 					if(stats[2].currentValue > 6 * moodMultiplier)
@@ -253,9 +253,9 @@ public partial class Master : MonoBehaviour , IStoreListener
 					else
 					{UpdateStatus(0,-3);}
 				}
-				currentHour++;
+				currentMinute++;
 				UpdateAllStatusBars();
-				StartCoroutine(GoToClass(currentHour));
+				StartCoroutine(GoToClass(currentMinute));
 			}
 			else
 			{
@@ -321,25 +321,25 @@ public partial class Master : MonoBehaviour , IStoreListener
 	/// Same minute-per-call chain as Work, running for timeCost * 60 minutes, then applying the
 	/// item's effect through CompleteHouseTask.
 	/// </summary>
-	public IEnumerator HouseUse(int currentHour, int timeCost, int button, string itemName)
+	public IEnumerator HouseUse(int currentMinute, int timeCost, int button, string itemName)
 	{
-		if(stats[1].currentValue >= timeCost * 10 && currentHour == 1 || currentHour > 1)
+		if(stats[1].currentValue >= timeCost * 10 && currentMinute == 1 || currentMinute > 1)
 		{
-			if(currentHour == 1)
+			if(currentMinute == 1)
 			{
 				fastForward = false;
 				NormalSpeedButton.SetActive(false);
 				FFButton.GetComponent<Button>().interactable = false;
 				pause = true;
 			}
-			if(currentHour <= timeCost * 60)
+			if(currentMinute <= timeCost * 60)
 			{
 				foreach(Button HB in houseButtons)
 					HB.interactable = false;
 				yield return new WaitForSeconds(0.016f + 0.012f);
-				houseProgFill.fillAmount = (float)currentHour / (float)(timeCost * 60);
+				houseProgFill.fillAmount = (float)currentMinute / (float)(timeCost * 60);
 				AdvanceTime("minutes", 1, true);
-				if(currentHour % 60 == 0)
+				if(currentMinute % 60 == 0)
 				{
 					stats[1].currentValue -= Mathf.RoundToInt(10 * moodMultiplier);
 					if(stats[2].currentValue > 6 * moodMultiplier)
@@ -349,9 +349,9 @@ public partial class Master : MonoBehaviour , IStoreListener
 					else 
 					{UpdateStatus(0,-3);}
 				}
-				currentHour++;
+				currentMinute++;
 				UpdateAllStatusBars();
-				StartCoroutine(HouseUse(currentHour, timeCost, button, itemName));
+				StartCoroutine(HouseUse(currentMinute, timeCost, button, itemName));
 			}
 			else
 			{
@@ -703,15 +703,15 @@ public partial class Master : MonoBehaviour , IStoreListener
 						for(int i = 0; i < aquiredDiseases.Count; i++)
 						{
 							aquiredDiseases[i].currentCureAmount++;
-							int diseCure = aquiredDiseases[i].cureAmount;
+							int cureAmount = aquiredDiseases[i].cureAmount;
 							// A cureAmount of 0 marks a disease as incurable and also keeps this
 							// from dividing by zero.
-							if(diseCure != 0)
+							if(cureAmount != 0)
 							{
 								// Both values are integers, so this division is 0 until
 								// currentCureAmount reaches cureAmount, then at least 1; a cure is
 								// only possible from that point.
-								if(UnityEngine.Random.value <= aquiredDiseases[i].currentCureAmount/diseCure)
+								if(UnityEngine.Random.value <= aquiredDiseases[i].currentCureAmount/cureAmount)
 								{
 									Message(aquiredDiseases[i].name + " cured!");
 									aquiredDiseases.Remove(aquiredDiseases[i]);

@@ -39,19 +39,19 @@ public partial class Master : MonoBehaviour, IStoreListener
 
     private List<Employee> MakeApplicantList()
     {
-        List<Employee> tempapps = new List<Employee>();
+        List<Employee> applicants = new List<Employee>();
 
         // The loop makes one applicant per 5 fame plus one, capped at 10. Fame 23 gives
         // RoundToInt(4) + 1 = 5, because fame / 5 is evaluated before rounding.
         for (int x = 0; x < Mathf.RoundToInt(myBusiness.fame / 5) + 1; x++)
         {
-            if (tempapps.Count < 10)
-                tempapps.Add(GenerateEmployee());
+            if (applicants.Count < 10)
+                applicants.Add(GenerateEmployee());
             else
                 break;
         }
 
-        return tempapps;
+        return applicants;
     }
 
     private int GetCurrentStockAmount()
@@ -169,9 +169,9 @@ public partial class Master : MonoBehaviour, IStoreListener
         return temp;
     }
 
-    private void UpgradeBusiness(int stockCus)//0 is stock, 1 is customer
+    private void UpgradeBusiness(int stockOrCustomer)//0 is stock, 1 is customer
     {
-        if (stockCus == 0)
+        if (stockOrCustomer == 0)
         {
             // Upgrade cost is 100 * floor(capacity^1.5 / 2) + 100. At capacity 4 this is floor(8 /
             // 2) = 4, giving 500.
@@ -289,10 +289,10 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         foreach (MaterialRequirement m in tr.requiredMaterials)
         {
-            int hi = HowManyDoIHave(m.name);
+            int held = HowManyDoIHave(m.name);
             // Each material shows the needed amount, then the held amount in red when short and in
             // lime when enough.
-            s += m.name + " x " + m.amount + (m.amount > hi ? "<color=red>" : "<color=lime>") + " (" + hi + ") </color>";
+            s += m.name + " x " + m.amount + (m.amount > held ? "<color=red>" : "<color=lime>") + " (" + held + ") </color>";
         }
 
         // Long requirement lists are shrunk in two steps: size 12 up to 119 characters, size 9
@@ -385,7 +385,7 @@ public partial class Master : MonoBehaviour, IStoreListener
         }
     }
 
-    public IEnumerator DoCraft(int currentHour, TradeRecipe crafting)
+    public IEnumerator DoCraft(int currentMinute, TradeRecipe crafting)
     {
         if (CheckToolReqs(crafting))
         {
@@ -393,14 +393,14 @@ public partial class Master : MonoBehaviour, IStoreListener
             {
                 // The energy check binds only on the first step, because && binds tighter than ||.
                 // Later steps skip it, so an energy drop mid-craft does not abort the run.
-                if (stats[1].currentValue >= crafting.timeCost * 10 && currentHour == 1 || currentHour > 1)
+                if (stats[1].currentValue >= crafting.timeCost * 10 && currentMinute == 1 || currentMinute > 1)
                 {
                     if (HasRequiredItemsForRecipe(crafting))
                     {
                         // Pausing the clock during the craft keeps AdvanceTime below as the only
                         // thing moving time. The pause is lifted at the end unless the player
                         // paused with the button.
-                        if (currentHour == 1)
+                        if (currentMinute == 1)
                         {
                             audio.PlayClip(4, 0.8F);
 
@@ -410,14 +410,14 @@ public partial class Master : MonoBehaviour, IStoreListener
                             pause = true;
                         }
 
-                        if (currentHour <= crafting.timeCost * 60)
+                        if (currentMinute <= crafting.timeCost * 60)
                         {
                             yield return new WaitForSeconds(0.028F);
-                            craftProgFill.fillAmount = (float)currentHour / (float)(crafting.timeCost * 60);
+                            craftProgFill.fillAmount = (float)currentMinute / (float)(crafting.timeCost * 60);
                             AdvanceTime("minutes", 1, true);
                             // Energy and food fall once per full in-game hour, at minutes 60, 120
                             // and so on. When food is too low to pay, health drops by 3 instead.
-                            if (currentHour % 60 == 0)
+                            if (currentMinute % 60 == 0)
                             {
                                 stats[1].currentValue -= Mathf.RoundToInt(10 * moodMultiplier);
                                 if (stats[2].currentValue > 6 * moodMultiplier)
@@ -425,12 +425,12 @@ public partial class Master : MonoBehaviour, IStoreListener
                                 else
                                     UpdateStatus(0, -3);
                             }
-                            currentHour++;
+                            currentMinute++;
                             UpdateAllStatusBars();
                             // Each in-game minute of crafting re-enters this coroutine with
-                            // currentHour + 1, so a recipe with timeCost 2 runs 120 steps of about
+                            // currentMinute + 1, so a recipe with timeCost 2 runs 120 steps of about
                             // 0.028 s each, roughly 3.4 s of real time.
-                            StartCoroutine(DoCraft(currentHour, crafting));
+                            StartCoroutine(DoCraft(currentMinute, crafting));
                         }
                         else
                         {

@@ -77,10 +77,10 @@ public void SetUpBusiness () //updates business tab
 
 	//find inv items
 	List<Item> stockItems = FindAquiredItemsByType (Item.Type.CraftedItem); //find items made locally
-	List<Item> j = GetCraftedFood (); //find food made locally
-	if (j.Count > 0) {
-		for (int y = 0; y < j.Count; y++) { //make the item list
-			stockItems.Add (j[y]);
+	List<Item> craftedFood = GetCraftedFood (); //find food made locally
+	if (craftedFood.Count > 0) {
+		for (int y = 0; y < craftedFood.Count; y++) { //make the item list
+			stockItems.Add (craftedFood[y]);
 		}
 	}
 
@@ -136,35 +136,35 @@ public void SetUpBusiness () //updates business tab
 	}
 
 	empTextBox.text = string.Empty; //empoyee list
-	List<Employee> j2 = myBusiness.employees;
+	List<Employee> employees = myBusiness.employees;
 	//textbox related
-	empTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, buttonDistanceConstant * (j2.Count + 1)); //list updating 
-	for (int i = 0; i < j2.Count; i++) {
-		empTextBox.text = empTextBox.text + j2[i].name + " - Cha: " + j2[i].charisma.ToString () + ", Exp: " + j2[i].jobExp.ToString () +  ", Severance: " + (j2[i].salary / 2).ToString () + textSpaces;
+	empTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, buttonDistanceConstant * (employees.Count + 1)); //list updating 
+	for (int i = 0; i < employees.Count; i++) {
+		empTextBox.text = empTextBox.text + employees[i].name + " - Cha: " + employees[i].charisma.ToString () + ", Exp: " + employees[i].jobExp.ToString () +  ", Severance: " + (employees[i].salary / 2).ToString () + textSpaces;
 		//buttons
 		GameObject buttontwo = Instantiate (craftButtonPrefab, empTextBox.transform.parent) as GameObject;
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Fire";
-		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (j2.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
+		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (employees.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
 		// The index is frozen when the buttons are built. FireEmployee removes from the list and
 		// then calls SetUpBusiness, which keeps the remaining buttons in step with the shifted
 		// list.
-		int snagged = myBusiness.employees.IndexOf (j2[i]);
+		int snagged = myBusiness.employees.IndexOf (employees[i]);
 		//listeners
 		buttontwo.GetComponent<Button>().onClick.AddListener (() => FireEmployee (snagged));
 		BusinessInstButtons.Add (buttontwo);
 	}
 
 	adTextBox.text = string.Empty; //ad tab
-	List<Item> j3 = FindItemsByType (Item.Type.Advertisement);
-	adTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, buttonDistanceConstant * (j3.Count + 1)); //ensuring ad tab fits it all
-	for (int i = 0; i < j3.Count; i++) {
-		adTextBox.text = adTextBox.text + j3[i].name + " - $" + j3[i].price.ToString () + textSpaces;
+	List<Item> ads = FindItemsByType (Item.Type.Advertisement);
+	adTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, buttonDistanceConstant * (ads.Count + 1)); //ensuring ad tab fits it all
+	for (int i = 0; i < ads.Count; i++) {
+		adTextBox.text = adTextBox.text + ads[i].name + " - $" + ads[i].price.ToString () + textSpaces;
 		GameObject buttontwo = Instantiate (buyButtonPrefab, adTextBox.transform.parent) as GameObject;
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
-		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (j3.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
-		// BuyAd indexes the full items list, not j3, so the index is taken from items.
-		int snagged = items.IndexOf (j3[i]);
+		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (ads.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
+		// BuyAd indexes the full items list, not ads, so the index is taken from items.
+		int snagged = items.IndexOf (ads[i]);
 		buttontwo.GetComponent<Button>().onClick.AddListener (() => BuyAd (snagged));
 		BusinessInstButtons.Add (buttontwo);
 	}
@@ -415,33 +415,33 @@ private void RemoveItem (int i)
 //average customers in a business's text box
 private float AverageCustomers ()
 {
-	float percent = 0;
-	int mathedArray = 0;
+	float average = 0;
+	int total = 0;
 	foreach (int i in dailyCustomerCount) { //find customers every day and add them for average purpose
-		mathedArray += i;
+		total += i;
 	}
 	// An empty history gives a sum of 0 and returns 0, which avoids dividing by a zero count. If
 	// the negative and positive entries cancel out, the result is also 0.
-	if (mathedArray > 0) {
-		percent = (float)mathedArray / dailyCustomerCount.Count; //average them, customers per day
+	if (total > 0) {
+		average = (float)total / dailyCustomerCount.Count; //average them, customers per day
 	}
-	return percent;
+	return average;
 }
 
 //average sales in a business's text box
 private float AverageSales ()
 {
-	float percent = 0;
-	int mathedArray = 0;
+	float average = 0;
+	int total = 0;
 	foreach (int i in dailyBusinessSalesCount) { //same method as customers
-		mathedArray += i;
+		total += i;
 	}
-	if (mathedArray > 0) {
+	if (total > 0) {
 		// The sales entries are summed as ints, so the average only has whole-dollar precision per
 		// day.
-		percent = (float)mathedArray / dailyBusinessSalesCount.Count;
+		average = (float)total / dailyBusinessSalesCount.Count;
 	}
-	return percent;
+	return average;
 }
 
 //stock removal

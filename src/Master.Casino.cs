@@ -137,20 +137,20 @@ public partial class Master : MonoBehaviour, IStoreListener
 
 	  public void StartBlackJackGame()
 	  {
-		  int b = 0;
+		  int bet = 0;
 		  if (BJBetField.text.Length == 0)
 			  {
 			Message("You must bet at least $5!");
 		  }
 		  else
 		  {
-	 		int.TryParse(BJBetField.text, out b);
-			  if (b >= 5 && b <= 1000000)
+	 		int.TryParse(BJBetField.text, out bet);
+			  if (bet >= 5 && bet <= 1000000)
 			  {
-				  if (cash >= b)
+				  if (cash >= bet)
 				  {
-					  currentBlackJackBet = b;
-					  SubtractCash(b);
+					  currentBlackJackBet = bet;
+					  SubtractCash(bet);
 					  BJBetField.text = string.Empty;
 
 					  gameStart = false;
@@ -353,11 +353,11 @@ public partial class Master : MonoBehaviour, IStoreListener
 		  {
 			  for (int i = 0; i < deck.Count; i++)
 			  {
-				  int tempG = deck[i];
+				  int currentItem = deck[i];
 				  int randomIndex = UnityEngine.Random.Range(0, deck.Count);
 				  int randomItem = deck[randomIndex];
 				  deck[i] = randomItem;
-				  deck[randomIndex] = tempG;
+				  deck[randomIndex] = currentItem;
 			  }
 		  }
 		  List<Sprite> finalDeck = new List<Sprite>();
@@ -396,45 +396,45 @@ public partial class Master : MonoBehaviour, IStoreListener
 	  {
 		  if(highLowBetInput.text.Length > 0)
 		  {
-			  int b;
-			  int.TryParse(highLowBetInput.text, out b);
-			  if(cash - b >= 0 && b > 0)
+			  int bet;
+			  int.TryParse(highLowBetInput.text, out bet);
+			  if(cash - bet >= 0 && bet > 0)
 			  {
-				  SubtractCash(b);
-				  float time = UnityEngine.Random.value;
-				  if(highBet == true && time > 0.5f)
+				  SubtractCash(bet);
+				  float roll = UnityEngine.Random.value;
+				  if(highBet == true && roll > 0.5f)
 				  {
 					  if(UnityEngine.Random.value < 0.05f)
 					  {
-						  time = UnityEngine.Random.value;
+						  roll = UnityEngine.Random.value;
 					  }
-                      if(time > 0.5f)
+                      if(roll > 0.5f)
 					  {
 						  Message("You win!");
-						  CashAdder(b * 2);
+						  CashAdder(bet * 2);
 					  }
 					  else
 					  {
 						  Message("You lose!");
 					  }
 				  }
-				  if(highBet == false && time <= 0.5f)
+				  if(highBet == false && roll <= 0.5f)
 				  {
 					  if (UnityEngine.Random.value < 0.05f)
 					  {
-						  time = UnityEngine.Random.value;
+						  roll = UnityEngine.Random.value;
 					  }
-					  if (time <= 0.5f)
+					  if (roll <= 0.5f)
 					  {
 						  Message("You win!");
-						  CashAdder(b * 2);
+						  CashAdder(bet * 2);
 					  }
 					  else
 					  {
 						  Message("You lose!");
 					  }
 				  }
-				  rollOutputText.text = (time <= 0.5f ? (highBet == false ? "<color=#00ff00ff>" : "<color=#ff0000ff>") + "Low" : (highBet == true ? "<color=#00ff00ff>" : "<color=#ff0000ff>") + "High") + "</color>\n <size=16>" + time.ToString("n6") + "</size>";
+				  rollOutputText.text = (roll <= 0.5f ? (highBet == false ? "<color=#00ff00ff>" : "<color=#ff0000ff>") + "Low" : (highBet == true ? "<color=#00ff00ff>" : "<color=#ff0000ff>") + "High") + "</color>\n <size=16>" + roll.ToString("n6") + "</size>";
 			  }
 			  else
 			  {
@@ -610,34 +610,34 @@ public partial class Master : MonoBehaviour, IStoreListener
 	  {
 		  if (codInputField.text.Length > 0)
 		  {
-			  double numb = double.Parse(codInputField.text);
-			  print(numb);
+			  double amount = double.Parse(codInputField.text);
+			  print(amount);
 			  bool canDeposit = false;
 			  int planType = codOptions.value;
 			  if (planType == 0)
 			  {
-				  if (numb >= 500 && cash >= numb)
+				  if (amount >= 500 && cash >= amount)
 				  {
 					  canDeposit = true;
 				  }
 			  }
 			  if (planType == 1)
 			  {
-				  if (numb >= 2000 && cash >= numb)
+				  if (amount >= 2000 && cash >= amount)
 				  {
 					  canDeposit = true;
 				  }
 			  }
 			  if (planType == 2)
 			  {
-				  if (numb >= 10000 && cash >= numb)
+				  if (amount >= 10000 && cash >= amount)
 				  {
 					  canDeposit = true;
 				  }
 			  }
 			  if (planType == 3)
 			  {
-				  if (numb >= 25000 && cash >= numb)
+				  if (amount >= 25000 && cash >= amount)
 				  {
 					  canDeposit = true;
 				  }
@@ -645,12 +645,12 @@ public partial class Master : MonoBehaviour, IStoreListener
 			  if (canDeposit == true)
 			  {
 				  codDepBut.interactable = false;
-				  currentCDAmount = GetFinalForCDInitial(numb, planType);
+				  currentCDAmount = GetFinalForCDInitial(amount, planType);
 				  timeLeftOnCD = GetTimeLeftForCD(planType);
-				  endCODMoneyDisplay.text = GetFinalForCDInitial(numb, planType).ToString("c2") + " on day " + (timeLeftOnCD + day).ToString();
-				  PlayerPrefs.SetString("CDFinal", GetFinalForCDInitial(numb, planType).ToString("r"));
+				  endCODMoneyDisplay.text = GetFinalForCDInitial(amount, planType).ToString("c2") + " on day " + (timeLeftOnCD + day).ToString();
+				  PlayerPrefs.SetString("CDFinal", GetFinalForCDInitial(amount, planType).ToString("r"));
 				  PlayerPrefs.SetInt("CDTimeLeft", timeLeftOnCD);
-				  SubtractCash(numb);
+				  SubtractCash(amount);
 			  }
 			  else
 			  {
@@ -770,26 +770,26 @@ public partial class Master : MonoBehaviour, IStoreListener
 	  {
 		  if (marketClosed == false)
 		  {
-			  double nicePrice = stockShares[index].inAt + (stockShares[index].inAt - stockHolder[FindStockMarketIndexByName(stockShares[index].stockName)].currentPrice);
-			  double niceProfit = stockHolder[FindStockMarketIndexByName(stockShares[index].stockName)].currentPrice - stockShares[index].inAt;
-			  double shortNiceProfit = stockShares[index].inAt - stockHolder[FindStockMarketIndexByName(stockShares[index].stockName)].currentPrice;
+			  double shortPayout = stockShares[index].inAt + (stockShares[index].inAt - stockHolder[FindStockMarketIndexByName(stockShares[index].stockName)].currentPrice);
+			  double longProfit = stockHolder[FindStockMarketIndexByName(stockShares[index].stockName)].currentPrice - stockShares[index].inAt;
+			  double shortProfit = stockShares[index].inAt - stockHolder[FindStockMarketIndexByName(stockShares[index].stockName)].currentPrice;
 			  if (amt == -1)
 			  {
 				  if (stockShares[index].type == 0)
 				  {
 					  CashAdder(stockShares[index].amount *
 						stockHolder[FindStockMarketIndexByName(stockShares[index].stockName)].currentPrice);
-					  if (niceProfit > 0)
+					  if (longProfit > 0)
 					  {
-						  lifeTimeCash += niceProfit * stockShares[index].amount;
+						  lifeTimeCash += longProfit * stockShares[index].amount;
 					  }
 				  }
 				  else
 				  {
-					  CashAdder(stockShares[index].amount * nicePrice);
-					  if (shortNiceProfit > 0)
+					  CashAdder(stockShares[index].amount * shortPayout);
+					  if (shortProfit > 0)
 					  {
-						  lifeTimeCash += shortNiceProfit * stockShares[index].amount;
+						  lifeTimeCash += shortProfit * stockShares[index].amount;
 					  }
 				  }
 				  stockShares[index].amount = 0;
@@ -798,7 +798,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 			  }
 			  else
 			  {
-				  int div = 0;
+				  int sold = 0;
 				  bool pass = true;
 				  for (int i = 0; i < amt; i++)
 				  {
@@ -807,21 +807,21 @@ public partial class Master : MonoBehaviour, IStoreListener
 						  if (stockShares[index].type == 0)
 						  {
 							  CashAdder(stockHolder[FindStockMarketIndexByName(stockShares[index].stockName)].currentPrice);
-							  if (niceProfit > 0)
+							  if (longProfit > 0)
 							  {
-								  lifeTimeCash += niceProfit;
+								  lifeTimeCash += longProfit;
 							  }
 						  }
 						  else
 						  {
-							  CashAdder(nicePrice);
-							  if (shortNiceProfit > 0)
+							  CashAdder(shortPayout);
+							  if (shortProfit > 0)
 							  {
-								  lifeTimeCash += shortNiceProfit;
+								  lifeTimeCash += shortProfit;
 							  }
 						  }
 						  stockShares[index].amount--;
-						  div++;
+						  sold++;
 						  if (stockShares[index].amount == 0)
 						  {
 							  stockShares.RemoveAt(index);
@@ -831,15 +831,15 @@ public partial class Master : MonoBehaviour, IStoreListener
 					  else
 					  {
 						  pass = false;
-						  Message("You don't have that many. You sell " + div.ToString() + ".");
+						  Message("You don't have that many. You sell " + sold.ToString() + ".");
 						  break;
 					  }
 				  }
 				  if (pass == true)
 				  {
-					  if (div != 1)
+					  if (sold != 1)
 					  {
-						  Message("You sell " + div.ToString() + " shares.");
+						  Message("You sell " + sold.ToString() + " shares.");
 					  }
 					  else
 					  {

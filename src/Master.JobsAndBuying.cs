@@ -314,7 +314,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 		int amtBought = 0;
 		// Cash before the loop lets the final message tell "could not afford even one" apart from
 		// "could only afford amtBought".
-		double tempCash = cash;
+		double startingCash = cash;
 		for (int i = 0; i < amount; i++) {
 			bool addItem = false;
 			if (cash - items [itemID].price >= 0 || negateCost) {
@@ -575,7 +575,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 				if (items [itemID].type != Item.Type.Food && items [itemID].type != Item.Type.Material && items[itemID].type != Item.Type.Book) {
 					Message ("You need $" + (items [itemID].price * amount) + " to do that.");
 				} else {
-					if (tempCash < items[itemID].price){
+					if (startingCash < items[itemID].price){
 						Message ("You need $" + (items [itemID].price * amount) + " to do that.");
 					} else {
 						Message ("You could only afford " + amtBought + ".");

@@ -281,17 +281,17 @@ public partial class Master : MonoBehaviour, IStoreListener
     {
         // The fine is the sum of the salaries of the jobs on the record, times 1000 and rounded.
         // Example: salaries 12 and 8 give 20000.
-        double themOney = System.Math.Round(TotalFineCosts() * 1000);
-        criminalRecordResetText.text = "It will cost you:\n" + themOney.ToString("c2") + "\nto clear your record.\n\nProceed?";
+        double fine = System.Math.Round(TotalFineCosts() * 1000);
+        criminalRecordResetText.text = "It will cost you:\n" + fine.ToString("c2") + "\nto clear your record.\n\nProceed?";
     }
 
     public void ClearRecord()
     {
         // Same formula as OpenFinePayBox, so the shown price and the charged price agree.
-        double themOney = System.Math.Round(TotalFineCosts() * 1000);
-        if (cash >= themOney)
+        double fine = System.Math.Round(TotalFineCosts() * 1000);
+        if (cash >= fine)
         {
-            SubtractCash(themOney);
+            SubtractCash(fine);
             criminalRecord.Clear();
             SaveGame(false);
             Message("Your criminal record has been cleared!");
@@ -595,10 +595,10 @@ public partial class Master : MonoBehaviour, IStoreListener
                     {
                         // The sound is muted around SubtractCash and turned back on only if it was
                         // on before.
-                        bool vv = audio.silence;
-                        if (vv == false) { audio.ToggleOnOff(); }
+                        bool silent = audio.silence;
+                        if (silent == false) { audio.ToggleOnOff(); }
                         SubtractCash(1 * ((double)myBusiness.factorySize / (double)myBusiness.factoryEfficiency));
-                        if (vv == false) { audio.ToggleOnOff(); }
+                        if (silent == false) { audio.ToggleOnOff(); }
                         UpdateCashText();
                     }
 
@@ -908,13 +908,13 @@ public partial class Master : MonoBehaviour, IStoreListener
         bool shouldHappen = false;
         float chance = UnityEngine.Random.value;
         // Integer division: day 100 gives 1000 and day 4000 gives 25, the floor. Chance per day is
-        // about 1 / (2 * testVariable).
-        float testVariable = 100000 / day;
-        if (testVariable < 25)
+        // about 1 / (2 * rarity).
+        float rarity = 100000 / day;
+        if (rarity < 25)
         {
-            testVariable = 25;
+            rarity = 25;
         }
-        if ((UnityEngine.Random.value / testVariable) >= chance)
+        if ((UnityEngine.Random.value / rarity) >= chance)
         {
             shouldHappen = true;
         }
@@ -965,14 +965,14 @@ public partial class Master : MonoBehaviour, IStoreListener
 
     private void DecideIfCustomerBuys(Customer cus)
     {
-        int rando = UnityEngine.Random.Range(0, myBusiness.stock.Count);
+        int stockIndex = UnityEngine.Random.Range(0, myBusiness.stock.Count);
         float chance = UnityEngine.Random.value * cus.salesResistance;
-        Item item = FindItemByName(myBusiness.stock[rando].name);
+        Item item = FindItemByName(myBusiness.stock[stockIndex].name);
         if (!ItemIsJewelry(item))
         {
             if (chance <= AverageEmployeeEffectiveness() && cus.money >= item.price)
             {
-                CustomerBuy(currentCustomerList.IndexOf(cus), rando);
+                CustomerBuy(currentCustomerList.IndexOf(cus), stockIndex);
             }
         }
         else
@@ -980,7 +980,7 @@ public partial class Master : MonoBehaviour, IStoreListener
             // Jewelry needs the customer to hold only a tenth of its price.
             if (chance <= AverageEmployeeEffectiveness() && cus.money >= item.price / 10f)
             {
-                CustomerBuy(currentCustomerList.IndexOf(cus), rando);
+                CustomerBuy(currentCustomerList.IndexOf(cus), stockIndex);
             }
         }
     }

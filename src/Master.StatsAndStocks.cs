@@ -229,16 +229,16 @@ using UnityEngine;
                /// </summary>
                RenderedServiceItem FindRSIByName(string name)
                {
-                   RenderedServiceItem temp = null;
-                   foreach (Service current in serviceList) {
-                       foreach (RenderedServiceItem current_ in current.servicesRendered) {
-                           if (current_.name == name) {
-                               temp = current_;
+                   RenderedServiceItem found = null;
+                   foreach (Service service in serviceList) {
+                       foreach (RenderedServiceItem rendered in service.servicesRendered) {
+                           if (rendered.name == name) {
+                               found = rendered;
                                break;
                            }
                        }
                    }
-                   return temp;
+                   return found;
                }
 
                /// <summary>
@@ -247,29 +247,29 @@ using UnityEngine;
                /// </summary>
                string ServiceRenderedOrItem(string name)
                {
-                   string answerS = string.Empty;
-                   bool notFinished = false;
-                   if (!notFinished) {
+                   string answer = string.Empty;
+                   bool found = false;
+                   if (!found) {
                        foreach (Item i in inventory) {
                            if (i.name == name) {
-                               answerS = "I";
-                               notFinished = true;
+                               answer = "I";
+                               found = true;
                                break;
                            }
                        }
                    }
-                   if (!notFinished) {
+                   if (!found) {
                        foreach (Service s in serviceList) {
                            foreach (RenderedServiceItem rsi in s.servicesRendered) {
                                if (rsi.name == name) {
-                                   answerS = "S";
-                                   notFinished = true;
+                                   answer = "S";
+                                   found = true;
                                    break;
                                }
                            }
                        }
                    }
-                   return answerS;
+                   return answer;
                }
 
                void UpdateStatus(int statID, int amt)
@@ -574,15 +574,15 @@ using UnityEngine;
                            // Prices are normalized into a 0–3.71 vertical band between the lowest
                            // and highest values, then shifted into the chart's frame. Flat prices
                            // lie at the bottom.
-                           double n = 3.71f * (cpToUse [i] - lowest);
-                           double q = highest > lowest ? n / (highest - lowest) : 0;
+                           double offset = 3.71f * (cpToUse [i] - lowest);
+                           double height = highest > lowest ? offset / (highest - lowest) : 0;
                            if (daysWeeksMonths != "days") {
-                               graphLine.SetPosition (i, new Vector3 (-3.05f + i / ((count + 1) / 6.16f), (float)(q - 1.44f) * 0.97f, -8));
+                               graphLine.SetPosition (i, new Vector3 (-3.05f + i / ((count + 1) / 6.16f), (float)(height - 1.44f) * 0.97f, -8));
                            } else {
                                // Intraday points are spaced 1/19.6 apart, so a full 120-tick day
                                // spans about 6.1 units. Weekly and monthly points are spread over
                                // 6.16 units whatever their count.
-                               graphLine.SetPosition (i, new Vector3 (-3.05f + i / 19.6f, (float)(q - 1.44f) * 0.97f, -8));
+                               graphLine.SetPosition (i, new Vector3 (-3.05f + i / 19.6f, (float)(height - 1.44f) * 0.97f, -8));
                            }
                        }
                        double extent = highest - lowest;
@@ -890,9 +890,9 @@ using UnityEngine;
                    }
                    if (eventType == 1) {
                        re.type = RandomEvent.Type.Business;
-                       int nn = Random.Range (3, 10);
+                       int majorStrength = Random.Range (3, 10);
                        if (sOrM == 1) {
-                           re.effectStrength = nn;
+                           re.effectStrength = majorStrength;
                        } else {
                            // Unity's integer Random.Range excludes its maximum, so this is always
                            // 1. Minor business events also set stockError.
@@ -903,7 +903,7 @@ using UnityEngine;
                            re.effectStrength *= -1;
                            // A negative major business event is cancelled to 0 when it would push
                            // fame below zero.
-                           if (sOrM == 1 && myBusiness.fame - nn < 0) {
+                           if (sOrM == 1 && myBusiness.fame - majorStrength < 0) {
                                re.effectStrength = 0;
                            }
                        }

@@ -547,23 +547,23 @@ public partial class Master : MonoBehaviour, IStoreListener {
 
 		JsonData jsonData = JsonMapper.ToObject (jsonString);
 		if (type == 30) {
-			JsonData toRead3 = (JsonData)jsonData [index] ["lastThirtyDays"];
-			for (int i = 0; i < toRead3.Count; i++) {
+			JsonData prices = (JsonData)jsonData [index] ["lastThirtyDays"];
+			for (int i = 0; i < prices.Count; i++) {
 				// The explicit (double) cast needs the element to be stored as a JSON double. A
 				// whole-number price written without a decimal point would be read back as an int.
-				listToReturn.Add ((double)toRead3 [i]);
+				listToReturn.Add ((double)prices [i]);
 			}
 		}
 		if (type == 7) {
-			JsonData toRead3 = (JsonData)jsonData [index] ["lastSevenDays"];
-			for (int i = 0; i < toRead3.Count; i++) {
-				listToReturn.Add ((double)toRead3 [i]);
+			JsonData prices = (JsonData)jsonData [index] ["lastSevenDays"];
+			for (int i = 0; i < prices.Count; i++) {
+				listToReturn.Add ((double)prices [i]);
 			}
 		}
 		if (type == 1) {
-			JsonData toRead3 = (JsonData)jsonData [index] ["today"];
-			for (int i = 0; i < toRead3.Count; i++) {
-				listToReturn.Add ((double)toRead3 [i]);
+			JsonData prices = (JsonData)jsonData [index] ["today"];
+			for (int i = 0; i < prices.Count; i++) {
+				listToReturn.Add ((double)prices [i]);
 			}
 		}
 		return listToReturn;
