@@ -89,7 +89,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 				// About 0.028 real seconds per game minute, so an 8-hour shift of 480 minutes
 				// takes roughly 13 seconds.
 				yield return new WaitForSeconds(0.016f + 0.012f);
-				workProgFill.fillAmount = (float)currentMinute / (float)(currentJob.hours * 60);
+				workProgFill.fillAmount = (float)currentMinute / (currentJob.hours * 60);
 				AdvanceTime("minutes", 1, true);
 				// Every 60th minute costs energy and hunger; if hunger is too low to pay, health
 				// drops by 3 instead.
@@ -337,7 +337,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 				foreach(Button HB in houseButtons)
 					HB.interactable = false;
 				yield return new WaitForSeconds(0.016f + 0.012f);
-				houseProgFill.fillAmount = (float)currentMinute / (float)(timeCost * 60);
+				houseProgFill.fillAmount = (float)currentMinute / (timeCost * 60);
 				AdvanceTime("minutes", 1, true);
 				if(currentMinute % 60 == 0)
 				{
@@ -593,7 +593,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 					int energyDiff = stats[1].maxValue - stats[1].currentValue;
 					// Ceiling of missing energy over bed strength. Example: 75 missing with
 					// strength 30 is 2.5, so 3 sleeps; 60 missing gives exactly 2.
-					int timesThatWork = (int)(((float)energyDiff / (float)inventory[index].itemStrength) % 1 != 0?((float)energyDiff / (float)inventory[index].itemStrength) + 1: ((float)energyDiff / (float)inventory[index].itemStrength));
+					int timesThatWork = (int)(((float)energyDiff / inventory[index].itemStrength) % 1 != 0?((float)energyDiff / inventory[index].itemStrength) + 1: ((float)energyDiff / inventory[index].itemStrength));
 					// At full energy the division gives 0, so at least one sleep is always taken.
 					if(timesThatWork == 0)
 					{timesThatWork = 1;}
@@ -633,7 +633,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 				// characters plus the count's digit length to get the item name back.
 				int index = FindInvIndexByName(houseDDs[0].options[houseDDs[0].value].text.ToString().Substring(0, houseDDs[0].options[houseDDs[0].value].text.ToString().Length - 3 - foodDigits[houseDDs[0].value]));
 				int foodDiff = stats[2].maxValue - stats[2].currentValue;
-				int timesThatWork = (int)(((float)foodDiff / (float)inventory[index].itemStrength) % 1 != 0?((float)foodDiff / (float)inventory[index].itemStrength) + 1: ((float)foodDiff / (float)inventory[index].itemStrength));
+				int timesThatWork = (int)(((float)foodDiff / inventory[index].itemStrength) % 1 != 0?((float)foodDiff / inventory[index].itemStrength) + 1: ((float)foodDiff / inventory[index].itemStrength));
 				if(timesThatWork == 0)
 				{timesThatWork = 1;}
 				// Medicine is stored as food but, instead of feeding, raises every disease's cure

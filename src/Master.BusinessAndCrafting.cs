@@ -413,7 +413,7 @@ public partial class Master : MonoBehaviour, IStoreListener
                         if (currentMinute <= crafting.timeCost * 60)
                         {
                             yield return new WaitForSeconds(0.028F);
-                            craftProgFill.fillAmount = (float)currentMinute / (float)(crafting.timeCost * 60);
+                            craftProgFill.fillAmount = (float)currentMinute / (crafting.timeCost * 60);
                             AdvanceTime("minutes", 1, true);
                             // Energy and food fall once per full in-game hour, at minutes 60, 120
                             // and so on. When food is too low to pay, health drops by 3 instead.

@@ -43,7 +43,7 @@ public void SetUpBusiness () //updates business tab
 	busBuyTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, 10f);
 	if (myBusiness.customerCapacity == 0) {//if the business isn't started
 		busBuyTextBox.text = busBuyTextBox.text + "Start Business - $" + "1500" + textSpaces; //message
-		GameObject buttontwo = Instantiate (craftButtonPrefab, busBuyTextBox.transform.parent) as GameObject;
+		GameObject buttontwo = Instantiate (craftButtonPrefab, busBuyTextBox.transform.parent);
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Start";
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, -buttonStartDistance - (buttonDev * 0), 0);
@@ -53,15 +53,15 @@ public void SetUpBusiness () //updates business tab
 		// Upgrade price grows with the current capacity: 100 * (floor(cap^1.5 / 2) + 1). For
 		// example, a capacity of 10 gives 10^1.5 ≈ 31.6, then /2 ≈ 15.8, truncated to 15, so the
 		// price is $1600. A capacity of 0 or 1 costs $100.
-		busBuyTextBox.text = busBuyTextBox.text + "Upgrade Stock Capacity - $" + (100*((int)(Mathf.Pow((float)myBusiness.stockCapacity, 1.5f)/2) + 1)).ToString()  + textSpaces 
-			+ "Upgrade Customer Capacity - $" + (100*((int)(Mathf.Pow((float)myBusiness.customerCapacity, 1.5f)/2) + 1)).ToString(); //message
+		busBuyTextBox.text = busBuyTextBox.text + "Upgrade Stock Capacity - $" + (100*((int)(Mathf.Pow(myBusiness.stockCapacity, 1.5f)/2) + 1)).ToString()  + textSpaces 
+			+ "Upgrade Customer Capacity - $" + (100*((int)(Mathf.Pow(myBusiness.customerCapacity, 1.5f)/2) + 1)).ToString(); //message
 
 		//create button
-		GameObject buttontwo = Instantiate (craftButtonPrefab, busBuyTextBox.transform.parent) as GameObject; 
+		GameObject buttontwo = Instantiate (craftButtonPrefab, busBuyTextBox.transform.parent); 
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Upgrade";
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, -buttonStartDistance - (buttonDev * 0), 0);
-		GameObject butthree = Instantiate (craftButtonPrefab, busBuyTextBox.transform.parent) as GameObject;
+		GameObject butthree = Instantiate (craftButtonPrefab, busBuyTextBox.transform.parent);
 		butthree.GetComponent<RectTransform>().localScale = Vector3.one;
 		butthree.GetComponentInChildren<Text>().text = "Upgrade";
 		butthree.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, -buttonStartDistance - (buttonDev * 1), 0);
@@ -94,7 +94,7 @@ public void SetUpBusiness () //updates business tab
 		// (2/10 becomes 0).
 		float price = stockItems[y].price + (stockItems[y].price * (float)(currentLifeMultiplier/10)); //test for profit based on good or bad inflation
 		stockTextBox.text = stockTextBox.text + stockItems[y].name + " x " + stockItems[y].amount.ToString () + " - Selling Price : $" + price.ToString() + textSpaces; //add to text
-		GameObject buttontwo = Instantiate (craftButtonPrefab, stockTextBox.transform.parent) as GameObject; //create buttons
+		GameObject buttontwo = Instantiate (craftButtonPrefab, stockTextBox.transform.parent); //create buttons
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Stock";
 		// Rows are laid out from the top of a panel whose height is buttonDistanceConstant *
@@ -116,11 +116,11 @@ public void SetUpBusiness () //updates business tab
 	for (int i = 0; i < currentAppList.Count; i++) {
 		appTextBox.text = appTextBox.text + currentAppList[i].name + " - Cha: " + currentAppList[i].charisma.ToString () + ", Exp: " + currentAppList[i].jobExp.ToString () + ", Cost: " + currentAppList[i].salary.ToString () + textSpaces;
 		//create buttons
-		GameObject buttontwo = Instantiate (craftButtonPrefab, appTextBox.transform.parent) as GameObject;
+		GameObject buttontwo = Instantiate (craftButtonPrefab, appTextBox.transform.parent);
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Hire";
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (currentAppList.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
-		GameObject butthree = Instantiate (craftButtonPrefab, appTextBox.transform.parent) as GameObject;
+		GameObject butthree = Instantiate (craftButtonPrefab, appTextBox.transform.parent);
 		butthree.GetComponent<RectTransform>().localScale = Vector3.one;
 		butthree.GetComponentInChildren<Text>().text = "Reject";
 		butthree.GetComponent<RectTransform>().anchoredPosition = new Vector3(40f, (buttonDistanceConstant * (currentAppList.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
@@ -142,7 +142,7 @@ public void SetUpBusiness () //updates business tab
 	for (int i = 0; i < employees.Count; i++) {
 		empTextBox.text = empTextBox.text + employees[i].name + " - Cha: " + employees[i].charisma.ToString () + ", Exp: " + employees[i].jobExp.ToString () +  ", Severance: " + (employees[i].salary / 2).ToString () + textSpaces;
 		//buttons
-		GameObject buttontwo = Instantiate (craftButtonPrefab, empTextBox.transform.parent) as GameObject;
+		GameObject buttontwo = Instantiate (craftButtonPrefab, empTextBox.transform.parent);
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Fire";
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (employees.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
@@ -160,7 +160,7 @@ public void SetUpBusiness () //updates business tab
 	adTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, buttonDistanceConstant * (ads.Count + 1)); //ensuring ad tab fits it all
 	for (int i = 0; i < ads.Count; i++) {
 		adTextBox.text = adTextBox.text + ads[i].name + " - $" + ads[i].price.ToString () + textSpaces;
-		GameObject buttontwo = Instantiate (buyButtonPrefab, adTextBox.transform.parent) as GameObject;
+		GameObject buttontwo = Instantiate (buyButtonPrefab, adTextBox.transform.parent);
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (ads.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
 		// BuyAd indexes the full items list, not ads, so the index is taken from items.
@@ -175,7 +175,7 @@ public void SetUpBusiness () //updates business tab
 	for (int i = 0; i < myBusiness.stock.Count; i++) { //generate buttons and add text
 		float price = FindItemByName (myBusiness.stock [i].name).price + (FindItemByName (myBusiness.stock [i].name).price * (float)(currentLifeMultiplier / 10)); //profit or profit based on inflation
 		currentStockTextBox.text = currentStockTextBox.text + myBusiness.stock[i].name + " x " + myBusiness.stock[i].amount.ToString () + " - Selling Price : $" + price.ToString () + textSpaces;
-		GameObject buttontwo = Instantiate (craftButtonPrefab, currentStockTextBox.transform.parent) as GameObject;
+		GameObject buttontwo = Instantiate (craftButtonPrefab, currentStockTextBox.transform.parent);
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Remove";
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (myBusiness.stock.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
@@ -190,7 +190,7 @@ public void SetUpBusiness () //updates business tab
 	if (myBusiness.factorySize == 0) { //if there is not a factory height
 		factoryTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, 10f); //define buffer
 		factoryTextBox.text = factoryTextBox.text + "Open Factory - $" + "25000" + textSpaces; //inform player
-		GameObject buttontwo = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent) as GameObject;
+		GameObject buttontwo = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent);
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Start";
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, -buttonStartDistance - (buttonDev * 0), 0);
@@ -213,7 +213,7 @@ public void SetUpBusiness () //updates business tab
 			+ "Toggle Factory Status (Currently " + toggled + ")" + textSpaces
 			+ "Change Production (" + trades[myBusiness.factoryTradeID].name + ")"; //inform user
 
-		GameObject buttontwo = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent) as GameObject; //buttons
+		GameObject buttontwo = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent); //buttons
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		if (myBusiness.factoryOn) {
 			buttontwo.GetComponentInChildren<Text>().text = "Off";
@@ -226,31 +226,31 @@ public void SetUpBusiness () //updates business tab
 
 		//production buttons
 		if (permBusinessButts.Count == 0) {
-			GameObject buttonthree = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent) as GameObject;
+			GameObject buttonthree = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent);
 			buttonthree.GetComponent<RectTransform>().localScale = Vector3.one;
 			buttonthree.GetComponentInChildren<Text>().text = "Factory Help";
 			buttonthree.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, ((buttonDistanceConstant * 6.3f) / 2) - buttonStartDistance - (buttonDev * 0), 0);
-			GameObject buttonfour = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent) as GameObject;
+			GameObject buttonfour = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent);
 			buttonfour.GetComponent<RectTransform>().localScale = Vector3.one;
 			buttonfour.GetComponentInChildren<Text>().text = "Carpentry";
 			buttonfour.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, ((buttonDistanceConstant * 6.3f) / 2) - buttonStartDistance - (buttonDev * 4), 0);
-			GameObject buttonfive = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent) as GameObject;
+			GameObject buttonfive = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent);
 			buttonfive.GetComponent<RectTransform>().localScale = Vector3.one;
 			buttonfive.GetComponentInChildren<Text>().text = "Metalworking";
 			buttonfive.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, ((buttonDistanceConstant * 6.3f) / 2) - buttonStartDistance - (buttonDev * 4.5f), 0);
-			GameObject buttonsix = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent) as GameObject;
+			GameObject buttonsix = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent);
 			buttonsix.GetComponent<RectTransform>().localScale = Vector3.one;
 			buttonsix.GetComponentInChildren<Text>().text = "Cooking";
 			buttonsix.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, ((buttonDistanceConstant * 6.3f) / 2) - buttonStartDistance - (buttonDev * 5), 0);
-			GameObject buttonseven = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent) as GameObject;
+			GameObject buttonseven = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent);
 			buttonseven.GetComponent<RectTransform>().localScale = Vector3.one;
 			buttonseven.GetComponentInChildren<Text>().text = "Textiles";
 			buttonseven.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, ((buttonDistanceConstant * 6.3f) / 2) - buttonStartDistance - (buttonDev * 5.5f), 0);
-			GameObject buttoneight = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent) as GameObject;
+			GameObject buttoneight = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent);
 			buttoneight.GetComponent<RectTransform>().localScale = Vector3.one;
 			buttoneight.GetComponentInChildren<Text>().text = "Upgrade";
 			buttoneight.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, ((buttonDistanceConstant * 6.3f) / 2) - buttonStartDistance - (buttonDev * 1), 0);
-			GameObject buttonnine = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent) as GameObject;
+			GameObject buttonnine = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent);
 			buttonnine.GetComponent<RectTransform>().localScale = Vector3.one;
 			buttonnine.GetComponentInChildren<Text>().text = "Upgrade";
 			buttonnine.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, ((buttonDistanceConstant * 6.3f) / 2) - buttonStartDistance - (buttonDev * 2), 0);
@@ -292,7 +292,7 @@ public void SetUpBusiness () //updates business tab
 		"\nSales: " + myBusiness.sales.ToString ("c2") + //the C puts a dollar sign and turns it a currency, and the 2 turns into x.xx
 		"\nAverage Sales per Day: " + AverageSales().ToString ("c2") + 
 		"\nAd Money Spent: " + myBusiness.adMoneySpent.ToString ("c2") +
-		"\nFactory Cost (/min): " + (1 * ((float)myBusiness.factorySize / (float)myBusiness.factoryEfficiency)).ToString ("n2") + "\n";
+		"\nFactory Cost (/min): " + (1 * ((float)myBusiness.factorySize / myBusiness.factoryEfficiency)).ToString ("n2") + "\n";
 	UpdateCashText ();
 }
 //factory help window
@@ -327,12 +327,12 @@ public void SetUpInventory () //same as business tab, inv setup for item modific
 	for (int i = 0; i < inventory.Count; i++) {
 		invTextBox.text = invTextBox.text + inventory[i].name + " x " + inventory[i].amount.ToString () + textSpaces;
 		//create buttons for remove and scrap
-		GameObject buttontwo = Instantiate (craftButtonPrefab, invTextBox.transform.parent) as GameObject;
+		GameObject buttontwo = Instantiate (craftButtonPrefab, invTextBox.transform.parent);
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Throw Away";
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (inventory.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
 
-		GameObject buttonthree = Instantiate (craftButtonPrefab, invTextBox.transform.parent) as GameObject;
+		GameObject buttonthree = Instantiate (craftButtonPrefab, invTextBox.transform.parent);
 		buttonthree.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttonthree.GetComponentInChildren<Text>().text = "Scrap for Cash";
 		buttonthree.GetComponent<RectTransform>().anchoredPosition = new Vector3(40, (buttonDistanceConstant * (inventory.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);

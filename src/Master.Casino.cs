@@ -221,7 +221,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 		  }
 		  cardV = GetCardValue(currentDeck[0].name);
 		  currentDeck.RemoveAt(0);
-		  cardO.GetComponent<RectTransform>().anchoredPosition = new Vector2((player ? lastCardX : lastDealerCardX) + UnityEngine.Random.Range(17, 21), (float)(player ? UnityEngine.Random.Range(-55, -65) : UnityEngine.Random.Range(55, 65)));
+		  cardO.GetComponent<RectTransform>().anchoredPosition = new Vector2((player ? lastCardX : lastDealerCardX) + UnityEngine.Random.Range(17, 21), player ? UnityEngine.Random.Range(-55, -65) : UnityEngine.Random.Range(55, 65));
 		  cardO.GetComponent<RectTransform>().localEulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(-5f, 5f));
 		  if (player == true)
 		  {

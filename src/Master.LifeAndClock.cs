@@ -591,13 +591,13 @@ public partial class Master : MonoBehaviour, IStoreListener
 
                     // Running cost is factorySize / factoryEfficiency per minute, and the factory
                     // stops when cash can't cover it.
-                    if (cash >= 1 * ((double)myBusiness.factorySize / (double)myBusiness.factoryEfficiency))
+                    if (cash >= 1 * ((double)myBusiness.factorySize / myBusiness.factoryEfficiency))
                     {
                         // The sound is muted around SubtractCash and turned back on only if it was
                         // on before.
                         bool silent = audio.silence;
                         if (silent == false) { audio.ToggleOnOff(); }
-                        SubtractCash(1 * ((double)myBusiness.factorySize / (double)myBusiness.factoryEfficiency));
+                        SubtractCash(1 * ((double)myBusiness.factorySize / myBusiness.factoryEfficiency));
                         if (silent == false) { audio.ToggleOnOff(); }
                         UpdateCashText();
                     }

@@ -29,7 +29,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<Major> certMajors = FindMajorByLevel(Major.Level.Certificate);
 
-        ((RectTransform)certTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * certMajors.Count) + buttonDistanceConstant);
+        certTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * certMajors.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < certMajors.Count; i++)
         {
@@ -64,7 +64,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<Major> assocMajors = FindMajorByLevel(Major.Level.Associate);
 
-        ((RectTransform)assoTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * assocMajors.Count) + buttonDistanceConstant);
+        assoTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * assocMajors.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < assocMajors.Count; i++)
         {
@@ -87,7 +87,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<Major> bachMajors = FindMajorByLevel(Major.Level.Bachelor);
 
-        ((RectTransform)bachTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * bachMajors.Count) + buttonDistanceConstant);
+        bachTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * bachMajors.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < bachMajors.Count; i++)
         {
@@ -110,7 +110,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<Major> mastMajors = FindMajorByLevel(Major.Level.Master);
 
-        ((RectTransform)mastTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * mastMajors.Count) + buttonDistanceConstant);
+        mastTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * mastMajors.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < mastMajors.Count; i++)
         {
@@ -133,7 +133,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<Major> doctMajors = FindMajorByLevel(Major.Level.Doctor);
 
-        ((RectTransform)doctTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * doctMajors.Count) + buttonDistanceConstant);
+        doctTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * doctMajors.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < doctMajors.Count; i++)
         {
@@ -240,7 +240,7 @@ public partial class Master : MonoBehaviour, IStoreListener
         // list.
         List<TradeRecipe> carpentryTradeRecipes = FindRecipesByTypeAndLevel(TradeRecipe.Type.Carpentry, trades[0].value);
 
-        ((RectTransform)carpentryTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * carpentryTradeRecipes.Count) + buttonDistanceConstant);
+        carpentryTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * carpentryTradeRecipes.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < carpentryTradeRecipes.Count; i++)
         {
@@ -264,7 +264,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<TradeRecipe> metalTradeRecipes = FindRecipesByTypeAndLevel(TradeRecipe.Type.Metalworking, trades[1].value);
 
-        ((RectTransform)metalWorkingTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * metalTradeRecipes.Count) + buttonDistanceConstant);
+        metalWorkingTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * metalTradeRecipes.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < metalTradeRecipes.Count; i++)
         {
@@ -286,7 +286,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<TradeRecipe> cookingTradeRecipes = FindRecipesByTypeAndLevel(TradeRecipe.Type.Cooking, trades[2].value);
 
-        ((RectTransform)cookingTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * cookingTradeRecipes.Count) + buttonDistanceConstant);
+        cookingTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * cookingTradeRecipes.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < cookingTradeRecipes.Count; i++)
         {
@@ -308,7 +308,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<TradeRecipe> textileTradeRecipes = FindRecipesByTypeAndLevel(TradeRecipe.Type.Textiles, trades[3].value);
 
-        ((RectTransform)textilesTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * textileTradeRecipes.Count) + buttonDistanceConstant);
+        textilesTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * textileTradeRecipes.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < textileTradeRecipes.Count; i++)
         {
@@ -330,7 +330,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<TradeRecipe> jewelryTradeRecipes = FindRecipesByTypeAndLevel(TradeRecipe.Type.Jewelry, trades[4].value);
 
-        ((RectTransform)jewelryTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * jewelryTradeRecipes.Count) + buttonDistanceConstant);
+        jewelryTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * jewelryTradeRecipes.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < jewelryTradeRecipes.Count; i++)
         {
@@ -352,7 +352,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
         List<TradeRecipe> artTradeRecipes = FindRecipesByTypeAndLevel(TradeRecipe.Type.Art, trades[5].value);
 
-        ((RectTransform)artTextBox.transform.parent.GetComponent<RectTransform>()).sizeDelta = new Vector2(0, (buttonDistanceConstant * artTradeRecipes.Count) + buttonDistanceConstant);
+        artTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, (buttonDistanceConstant * artTradeRecipes.Count) + buttonDistanceConstant);
 
         for (int i = 0; i < artTradeRecipes.Count; i++)
         {

@@ -842,8 +842,8 @@ using UnityEngine;
                                                namePartThree [Random.Range (0, namePartThree.Count)];
                    // Experience and charisma ranges grow with business capacity and fame, in steps
                    // of 10. Salary is their product times 3.
-                   person.jobExp = Mathf.Abs (Random.Range (1, Mathf.RoundToInt ((float)((myBusiness.stockCapacity * myBusiness.customerCapacity / 33) + 1 + myBusiness.fame / 10)) * 10));
-                   person.charisma = Mathf.Abs (Random.Range (1, Mathf.RoundToInt ((float)((myBusiness.stockCapacity * myBusiness.customerCapacity / 50) + 1 + myBusiness.fame / 10)) * 10));
+                   person.jobExp = Mathf.Abs (Random.Range (1, Mathf.RoundToInt ((myBusiness.stockCapacity * myBusiness.customerCapacity / 33) + 1 + myBusiness.fame / 10) * 10));
+                   person.charisma = Mathf.Abs (Random.Range (1, Mathf.RoundToInt ((myBusiness.stockCapacity * myBusiness.customerCapacity / 50) + 1 + myBusiness.fame / 10) * 10));
                    person.salary = Mathf.Abs (person.jobExp * person.charisma * 3);
                    return person;
                }
@@ -853,8 +853,8 @@ using UnityEngine;
                    Customer newCustomer = new Customer ();
                    // Sales resistance is drawn from between 4 and 12 times a base that grows with
                    // capacity and fame.
-                   newCustomer.salesResistance = Random.Range (Mathf.RoundToInt ((float)((myBusiness.stockCapacity * myBusiness.customerCapacity / 50) + 1 + myBusiness.fame)) * 4,
-                       Mathf.RoundToInt ((float)((myBusiness.stockCapacity * myBusiness.customerCapacity / 50) + 1 + myBusiness.fame)) * 12);
+                   newCustomer.salesResistance = Random.Range (Mathf.RoundToInt ((myBusiness.stockCapacity * myBusiness.customerCapacity / 50) + 1 + myBusiness.fame) * 4,
+                       Mathf.RoundToInt ((myBusiness.stockCapacity * myBusiness.customerCapacity / 50) + 1 + myBusiness.fame) * 12);
                    newCustomer.freeTime = Random.Range (5, 120);
                    newCustomer.money = Random.Range (25, 800);
 

@@ -517,19 +517,19 @@ public partial class Master : MonoBehaviour, IStoreListener {
 	JsonData GetJsonStockData (int index, string name, int subIndex) {
 		// If no stock has a matching index, the caller gets a JsonData that wraps an empty string
 		// instead of null.
-		JsonData toReturn = (JsonData)string.Empty;
+		JsonData toReturn = string.Empty;
 		string jsonString = File.ReadAllText (Application.persistentDataPath + "/StockInfo.json");
 		JsonData jsonData = JsonMapper.ToObject (jsonString);
 		for (int i = 0; i < jsonData.Count; i++) {
 			// The index is compared as text, so the match works whether LitJson read the number
 			// back as an int or as a long.
-			if (((JsonData)jsonData [i] ["index"]).ToString () == index.ToString ()) {
+			if (jsonData [i] ["index"].ToString () == index.ToString ()) {
 				if (subIndex == -1) {
-					toReturn = (JsonData)jsonData [i] [name];
+					toReturn = jsonData [i] [name];
 				} else {
 					// When subIndex is not -1, name must refer to an array field; when it is -1,
 					// the whole field is returned.
-					toReturn = (JsonData)jsonData [i] [name] [subIndex];
+					toReturn = jsonData [i] [name] [subIndex];
 				}
 				break;
 			}
@@ -547,7 +547,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 
 		JsonData jsonData = JsonMapper.ToObject (jsonString);
 		if (type == 30) {
-			JsonData prices = (JsonData)jsonData [index] ["lastThirtyDays"];
+			JsonData prices = jsonData [index] ["lastThirtyDays"];
 			for (int i = 0; i < prices.Count; i++) {
 				// The explicit (double) cast needs the element to be stored as a JSON double. A
 				// whole-number price written without a decimal point would be read back as an int.
@@ -555,13 +555,13 @@ public partial class Master : MonoBehaviour, IStoreListener {
 			}
 		}
 		if (type == 7) {
-			JsonData prices = (JsonData)jsonData [index] ["lastSevenDays"];
+			JsonData prices = jsonData [index] ["lastSevenDays"];
 			for (int i = 0; i < prices.Count; i++) {
 				listToReturn.Add ((double)prices [i]);
 			}
 		}
 		if (type == 1) {
-			JsonData prices = (JsonData)jsonData [index] ["today"];
+			JsonData prices = jsonData [index] ["today"];
 			for (int i = 0; i < prices.Count; i++) {
 				listToReturn.Add ((double)prices [i]);
 			}
