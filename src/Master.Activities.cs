@@ -631,7 +631,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 				audio.PlayClip(3, 0.5f);
 				// Dropdown labels end with the count shown after the name; this strips 3
 				// characters plus the count's digit length to get the item name back.
-				int index = FindInvIndexByName(houseDDs[0].options[houseDDs[0].value].text.ToString().Substring(0, houseDDs[0].options[houseDDs[0].value].text.ToString().Length - 3 - foodDigits[houseDDs[0].value]));
+				int index = FindInvIndexByName(houseDDs[0].options[houseDDs[0].value].text.Substring(0, houseDDs[0].options[houseDDs[0].value].text.Length - 3 - foodDigits[houseDDs[0].value]));
 				int foodDiff = stats[2].maxValue - stats[2].currentValue;
 				int timesThatWork = (int)(((float)foodDiff / inventory[index].itemStrength) % 1 != 0?((float)foodDiff / inventory[index].itemStrength) + 1: ((float)foodDiff / inventory[index].itemStrength));
 				if(timesThatWork == 0)
@@ -758,17 +758,17 @@ public partial class Master : MonoBehaviour , IStoreListener
 			{
 				if(houseDDs[3].options.Count != 0)
 				{
-					int index = FindInvIndexByName(houseDDs[3].options[houseDDs[3].value].text.ToString());
+					int index = FindInvIndexByName(houseDDs[3].options[houseDDs[3].value].text);
 					// A TV selection is either an owned item ("I") or a rendered service; the time
 					// cost is that entry's time plus the TV's own time.
-					if(ServiceRenderedOrItem(houseDDs[3].options[houseDDs[3].value].text.ToString()) == "I")
+					if(ServiceRenderedOrItem(houseDDs[3].options[houseDDs[3].value].text) == "I")
 					{
-						StartHouseUse(inventory[index].timeCost + inventory[FindInvIndexByType(Item.Type.Television)].timeCost, 2, houseDDs[3].options[houseDDs[3].value].text.ToString());
+						StartHouseUse(inventory[index].timeCost + inventory[FindInvIndexByType(Item.Type.Television)].timeCost, 2, houseDDs[3].options[houseDDs[3].value].text);
 					}
 					else
 					{
-						RenderedServiceItem RSI = FindRSIByName(houseDDs[3].options[houseDDs[3].value].text.ToString());
-						StartHouseUse(RSI.effects.timeCost + inventory[FindInvIndexByType(Item.Type.Television)].timeCost, 2, houseDDs[3].options[houseDDs[3].value].text.ToString());
+						RenderedServiceItem RSI = FindRSIByName(houseDDs[3].options[houseDDs[3].value].text);
+						StartHouseUse(RSI.effects.timeCost + inventory[FindInvIndexByType(Item.Type.Television)].timeCost, 2, houseDDs[3].options[houseDDs[3].value].text);
 					}
 				} 
 				else
@@ -783,8 +783,8 @@ public partial class Master : MonoBehaviour , IStoreListener
 		{
 			if(HasItemType(Item.Type.Gym))
 			{
-				int index = FindInvIndexByName(houseDDs[2].options[houseDDs[2].value].text.ToString());
-				StartHouseUse(inventory[index].timeCost, 3, houseDDs[2].options[houseDDs[2].value].text.ToString());
+				int index = FindInvIndexByName(houseDDs[2].options[houseDDs[2].value].text);
+				StartHouseUse(inventory[index].timeCost, 3, houseDDs[2].options[houseDDs[2].value].text);
 			}
 			else
 			{Message("You have no workout equipment.");}
@@ -795,15 +795,15 @@ public partial class Master : MonoBehaviour , IStoreListener
 			{
 				if(houseDDs[4].options.Count != 0)
 				{
-					int index = FindInvIndexByName(houseDDs[4].options[houseDDs[4].value].text.ToString());
-					if(ServiceRenderedOrItem(houseDDs[4].options[houseDDs[4].value].text.ToString()) == "I")
+					int index = FindInvIndexByName(houseDDs[4].options[houseDDs[4].value].text);
+					if(ServiceRenderedOrItem(houseDDs[4].options[houseDDs[4].value].text) == "I")
 					{
-						StartHouseUse(inventory[index].timeCost + inventory[FindInvIndexByType(Item.Type.Computer)].timeCost, 4, houseDDs[4].options[houseDDs[4].value].text.ToString());
+						StartHouseUse(inventory[index].timeCost + inventory[FindInvIndexByType(Item.Type.Computer)].timeCost, 4, houseDDs[4].options[houseDDs[4].value].text);
 					}
 					else
 					{
-						RenderedServiceItem RSI = FindRSIByName(houseDDs[4].options[houseDDs[4].value].text.ToString());
-						StartHouseUse(RSI.effects.timeCost + inventory[FindInvIndexByType(Item.Type.Computer)].timeCost, 4, houseDDs[4].options[houseDDs[4].value].text.ToString());
+						RenderedServiceItem RSI = FindRSIByName(houseDDs[4].options[houseDDs[4].value].text);
+						StartHouseUse(RSI.effects.timeCost + inventory[FindInvIndexByType(Item.Type.Computer)].timeCost, 4, houseDDs[4].options[houseDDs[4].value].text);
 					}
 				}
 				else
@@ -820,7 +820,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 			{	
 				// Book labels carry a count suffix like food labels, stripped the same way using
 				// bookDigits.
-				int index = FindInvIndexByName(houseDDs[1].options[houseDDs[1].value].text.ToString().Substring(0, houseDDs[1].options[houseDDs[1].value].text.ToString().Length - 3 - bookDigits[houseDDs[1].value]));
+				int index = FindInvIndexByName(houseDDs[1].options[houseDDs[1].value].text.Substring(0, houseDDs[1].options[houseDDs[1].value].text.Length - 3 - bookDigits[houseDDs[1].value]));
 				StartHouseUse(inventory[index].timeCost, 5, inventory[index].name);
 			}
 		}

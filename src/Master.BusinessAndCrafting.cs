@@ -277,7 +277,7 @@ public partial class Master : MonoBehaviour, IStoreListener
         if (button == -1)
         {
             foreach (SkillScore ss in trades)
-                tradeLevelText.text = ss.name + " Level : " + "0";
+                tradeLevelText.text = ss.name + " Level : 0";
         }
         else
             tradeLevelText.text = trades[button].name + " Level : " + trades[button].value;

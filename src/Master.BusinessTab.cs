@@ -42,7 +42,7 @@ public void SetUpBusiness () //updates business tab
 	//stock length to fit buttons
 	busBuyTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, 10f);
 	if (myBusiness.customerCapacity == 0) {//if the business isn't started
-		busBuyTextBox.text = busBuyTextBox.text + "Start Business - $" + "1500" + textSpaces; //message
+		busBuyTextBox.text = busBuyTextBox.text + "Start Business - $1500" + textSpaces; //message
 		GameObject buttontwo = Instantiate (craftButtonPrefab, busBuyTextBox.transform.parent);
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Start";
@@ -189,7 +189,7 @@ public void SetUpBusiness () //updates business tab
 	factoryTextBox.text = string.Empty; //factory menu
 	if (myBusiness.factorySize == 0) { //if there is not a factory height
 		factoryTextBox.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, 10f); //define buffer
-		factoryTextBox.text = factoryTextBox.text + "Open Factory - $" + "25000" + textSpaces; //inform player
+		factoryTextBox.text = factoryTextBox.text + "Open Factory - $25000" + textSpaces; //inform player
 		GameObject buttontwo = Instantiate (craftButtonPrefab, factoryTextBox.transform.parent);
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Start";
@@ -361,11 +361,7 @@ private void ScrapItem (int index)
 private void ToggleFactory ()
 {
 	//swtich it and update button text
-	if (myBusiness.factoryOn) {
-		myBusiness.factoryOn = false;
-	} else {
-		myBusiness.factoryOn = true;
-	}
+	myBusiness.factoryOn = !myBusiness.factoryOn;
 	SetUpBusiness ();
 }
 

@@ -39,9 +39,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 							float modifiedSalary = currentJob.salary + (currentJob.salary * (float)currentLifeMultiplier);
 							jobText.text = currentJob.name + " (" + modifiedSalary.ToString("c2") + "/hr, " + currentJob.hours + " hr. shift)";
 							goToWorkButton.interactable = true;
-							if (!fromLoad){
-								Message ("You get the job.");
-							}
+							Message ("You get the job.");
 						}
 					} else {
 						Message ("This job is not for convicted criminals.");
@@ -227,11 +225,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 				}
 			}
 		}
-		if (overlaps == reqSkills.Count) {
-			return true;
-		} else {
-			return false;
-		}
+		return overlaps == reqSkills.Count;
 	}
 
 	/// <summary>
@@ -240,11 +234,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 	private bool CheckDegreePreReq(string degree){
 		bool reqFulfilled = false;
 		if (degree.Length != 0) {
-			if (degrees.Contains (degree)) {
-				reqFulfilled = true;
-			} else {
-				reqFulfilled = false;
-			}
+			reqFulfilled = degrees.Contains (degree);
 		} else {
 			reqFulfilled = true;
 		}
@@ -263,11 +253,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 				}
 			}
 		}
-		if (overlaps == reqItems.Count) {
-			return true;
-		} else {
-			return false;
-		}
+		return overlaps == reqItems.Count;
 	}
 
 	void UpdateHouseText(){
@@ -338,11 +324,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 					// item is added when absent, and cash is charged inside these blocks, not
 					// through addItem.
 					if (items [itemID].type == Item.Type.Food) {
-						bool hasItem = false;
 						if (FindInvIndexByName (items [itemID].name) != -1) {
-							hasItem = true;
-						}
-						if (hasItem) {
 							inventory [FindInvIndexByName (items [itemID].name)].amount += 1;
 						} else {
 							inventory.Add (items [itemID]);
@@ -357,11 +339,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 						UpdateHouseText ();
 					}
 					if (items [itemID].type == Item.Type.Material) {
-						bool hasItem = false;
 						if (FindInvIndexByName (items [itemID].name) != -1) {
-							hasItem = true;
-						}
-						if (hasItem) {
 							inventory [FindInvIndexByName (items [itemID].name)].amount += 1;
 						} else {
 							inventory.Add (items [itemID]);
@@ -374,22 +352,14 @@ public partial class Master : MonoBehaviour, IStoreListener {
 						UpdateCashText ();
 					}
 					if (items [itemID].type == Item.Type.CraftedItem) {
-						bool hasItem = false;
 						if (FindInvIndexByName (items [itemID].name) != -1) {
-							hasItem = true;
-						}
-						if (hasItem) {
 							inventory [FindInvIndexByName (items [itemID].name)].amount += 1;
 						} else {
 							inventory.Add (items [itemID]);
 						}
 					}
 					if (items [itemID].type == Item.Type.Book) {
-						bool hasItem = false;
 						if (FindInvIndexByName (items [itemID].name) != -1) {
-							hasItem = true;
-						}
-						if (hasItem) {
 							inventory [FindInvIndexByName (items [itemID].name)].amount += 1;
 						} else {
 							inventory.Add (items [itemID]);
@@ -679,11 +649,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 				break;
 			}
 		}
-		if (hasIt) {
-			return true;
-		} else {
-			return false;
-		}
+		return hasIt;
 	}
 
 	private bool CheckJobExp(List<SkillScore> jobExp){
@@ -695,11 +661,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 				}
 			}
 		}
-		if (overlaps == jobExp.Count) {
-			return true;
-		} else {
-			return false;
-		}
+		return overlaps == jobExp.Count;
 	}
 
 	/// <summary>

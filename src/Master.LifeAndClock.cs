@@ -451,7 +451,7 @@ public partial class Master : MonoBehaviour, IStoreListener
                 // Daily interest is the balance times the yearly rate over 365. Example: rate 0.5
                 // and balance 365 add 0.5 a day.
                 double interest = bankBalance * (interestRate / 365);
-                bankBalance = bankBalance + (bankBalance * (interestRate / 365));
+                bankBalance += interest;
                 lifeTimeCash += interest;
             }
 
@@ -1219,7 +1219,7 @@ public partial class Master : MonoBehaviour, IStoreListener
     {
         // The yearly rate is balance^(1/8) / 8; a balance of 256 gives 0.25. The label shows the
         // daily percent.
-        interestRate = Mathf.Pow((float)(bankBalance / Mathf.Sqrt(1)), 0.125f) / 8;
+        interestRate = Mathf.Pow((float)bankBalance, 0.125f) / 8;
         interestRateText.text = (interestRate * 100 / 365).ToString("0.000") + "%";
     }
 

@@ -112,11 +112,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 		PlayerPrefs.SetInt ("factory size", myBusiness.factorySize);
 		PlayerPrefs.SetInt ("factory tradeid", myBusiness.factoryTradeID);
 		PlayerPrefs.SetInt ("factory eff", myBusiness.factoryEfficiency);
-		if (myBusiness.factoryOn) {
-			PlayerPrefs.SetInt ("factory on", 1);
-		} else {
-			PlayerPrefs.SetInt ("factory on", 0);
-		}
+		PlayerPrefs.SetInt ("factory on", myBusiness.factoryOn ? 1 : 0);
 
 		PlayerPrefs.SetInt ("stock count", myBusiness.stock.Count);
 		PlayerPrefs.SetInt ("employee count", myBusiness.employees.Count);
@@ -180,11 +176,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 
 		for (int i = 0; i < majors.Count; i++) {
 			PlayerPrefs.SetInt ("majorHrs " + i, majors [i].creditHours);
-			if (majors [i].paidFor) {
-				PlayerPrefs.SetInt ("majorPF " + i, 1);
-			} else {
-				PlayerPrefs.SetInt ("majorPF " + i, 0);
-			}
+			PlayerPrefs.SetInt ("majorPF " + i, majors [i].paidFor ? 1 : 0);
 		}
 
 		//Stores how many Customers were in and bought something each day
@@ -291,11 +283,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 
 		for (int i = 0; i < majors.Count; i++) {
 			majors [i].creditHours = PlayerPrefs.GetInt ("majorHrs " + i);
-			if (PlayerPrefs.GetInt ("majorPF " + i) == 1) {
-				majors [i].paidFor = true;
-			} else {
-				majors [i].paidFor = false;
-			}
+			majors [i].paidFor = PlayerPrefs.GetInt ("majorPF " + i) == 1;
 		}
 
 		// SetJob replaces currentJob first, so the saved salary and experience must be applied
@@ -320,7 +308,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 			currentHouse = houses [PlayerPrefs.GetInt ("currentHouseID")];
 		}
 
-		if (PlayerPrefs.HasKey ("shares count") && System.IO.File.Exists (Application.persistentDataPath + "/" + "ShareInfo.json")) {
+		if (PlayerPrefs.HasKey ("shares count") && System.IO.File.Exists (Application.persistentDataPath + "/ShareInfo.json")) {
 			// The same file is validated and loaded once for each saved share, and each pass
 			// replaces the list. The result is the same as one load whenever the count is
 			// positive.
@@ -445,11 +433,7 @@ public partial class Master : MonoBehaviour, IStoreListener {
 		myBusiness.factorySize = PlayerPrefs.GetInt ("factory size");
 		myBusiness.factoryTradeID = PlayerPrefs.GetInt ("factory tradeid");
 		myBusiness.factoryEfficiency = PlayerPrefs.GetInt ("factory eff");
-		if (PlayerPrefs.GetInt ("factory on") == 1) {
-			myBusiness.factoryOn = true;
-		} else {
-			myBusiness.factoryOn = false;
-		}
+		myBusiness.factoryOn = PlayerPrefs.GetInt ("factory on") == 1;
 
 		for (int i = 0; i < PlayerPrefs.GetInt ("stock count"); i++) {
 			StockItem (PlayerPrefs.GetInt ("stock " + i), false, PlayerPrefs.GetInt ("stockamt " + i), false, string.Empty);
@@ -547,8 +531,8 @@ public partial class Master : MonoBehaviour, IStoreListener {
 	private bool ValidateSharesJson() {
 		bool toReturn = false;
 
-		if (System.IO.File.Exists (Application.persistentDataPath + "/" + "ShareInfo.json")) {
-			if (!System.IO.File.ReadAllText (Application.persistentDataPath + "/" + "ShareInfo.json").Contains ("NaN")) {
+		if (System.IO.File.Exists (Application.persistentDataPath + "/ShareInfo.json")) {
+			if (!System.IO.File.ReadAllText (Application.persistentDataPath + "/ShareInfo.json").Contains ("NaN")) {
 				toReturn = true;
 			}
 		}
@@ -559,8 +543,8 @@ public partial class Master : MonoBehaviour, IStoreListener {
 	private bool ValidateStockJson() {
 		bool toReturn = false;
 
-		if (System.IO.File.Exists (Application.persistentDataPath + "/" + "StockInfo.json")) {
-			if (!System.IO.File.ReadAllText (Application.persistentDataPath + "/" + "StockInfo.json").Contains ("NaN")) {
+		if (System.IO.File.Exists (Application.persistentDataPath + "/StockInfo.json")) {
+			if (!System.IO.File.ReadAllText (Application.persistentDataPath + "/StockInfo.json").Contains ("NaN")) {
 				toReturn = true;
 			}
 		}

@@ -42,7 +42,7 @@ public partial class Master : MonoBehaviour, IStoreListener
             // Rows are laid out downward from the top of the container. With
             // buttonDistanceConstant 50 and 3 majors, the top is (150 + 50) / 2 = 100. Row i then
             // sits buttonStartDistance below that, plus buttonDev * i further down.
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * certMajors.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * certMajors.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             // Captured in a fresh local on each pass because the lambda below runs later:
             // capturing the shared loop counter i would hand every button the value left after the
@@ -72,7 +72,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(enrollButtonPrefab, assoTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * assocMajors.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * assocMajors.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             int snag = majors.IndexOf(assocMajors[i]);
 
@@ -95,7 +95,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(enrollButtonPrefab, bachTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * bachMajors.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * bachMajors.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             int snag = majors.IndexOf(bachMajors[i]);
 
@@ -118,7 +118,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(enrollButtonPrefab, mastTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * mastMajors.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * mastMajors.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             int snag = majors.IndexOf(mastMajors[i]);
 
@@ -141,7 +141,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(enrollButtonPrefab, doctTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * doctMajors.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * doctMajors.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             int snag = majors.IndexOf(doctMajors[i]);
 
@@ -248,7 +248,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(craftButtonPrefab, carpentryTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * carpentryTradeRecipes.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * carpentryTradeRecipes.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             // This is a per-pass copy for the closure, for the same reason as in the school list.
             // The recipe must come from tradeRecipes itself, or the index would be -1.
@@ -272,7 +272,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(craftButtonPrefab, metalWorkingTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * metalTradeRecipes.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * metalTradeRecipes.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             int snag = tradeRecipes.IndexOf(metalTradeRecipes[i]);
 
@@ -294,7 +294,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(craftButtonPrefab, cookingTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * cookingTradeRecipes.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * cookingTradeRecipes.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             int snag = tradeRecipes.IndexOf(cookingTradeRecipes[i]);
 
@@ -316,7 +316,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(craftButtonPrefab, textilesTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * textileTradeRecipes.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * textileTradeRecipes.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             int snag = tradeRecipes.IndexOf(textileTradeRecipes[i]);
 
@@ -338,7 +338,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(craftButtonPrefab, jewelryTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * jewelryTradeRecipes.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * jewelryTradeRecipes.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             int snag = tradeRecipes.IndexOf(jewelryTradeRecipes[i]);
 
@@ -360,7 +360,7 @@ public partial class Master : MonoBehaviour, IStoreListener
 
             GameObject instButton = Instantiate(craftButtonPrefab, artTextBox.transform.parent);
             instButton.GetComponent<RectTransform>().localScale = Vector3.one;
-            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * artTradeRecipes.Count + (buttonDistanceConstant * 1f)) / 2f) - buttonStartDistance - (buttonDev * i), 0);
+            instButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128, ((buttonDistanceConstant * artTradeRecipes.Count + buttonDistanceConstant) / 2f) - buttonStartDistance - (buttonDev * i), 0);
 
             int snag = tradeRecipes.IndexOf(artTradeRecipes[i]);
 

@@ -409,12 +409,12 @@ using UnityEngine;
 
                string GenerateDeathString()
                {
-                   return "Cash Earned: " + lifeTimeCash.ToString ("c2") + "" +
-                   "\nCredit Hours: " + lifeTimeCreditHours.ToString () + "" +
-                   "\nAverage Skill Score: " + GetAverage (true).ToString ("n1") + "" +
-                   "\nAverage Trade Level: " + GetAverage (false).ToString ("n1") + "" +
-                   "\n\nTimes Dead: " + timesDead.ToString () + "" +
-                   "\nMultiplier Earned: " + GetMultiplier ().ToString ("n2") + "" +
+                   return "Cash Earned: " + lifeTimeCash.ToString ("c2") +
+                   "\nCredit Hours: " + lifeTimeCreditHours.ToString () +
+                   "\nAverage Skill Score: " + GetAverage (true).ToString ("n1") +
+                   "\nAverage Trade Level: " + GetAverage (false).ToString ("n1") +
+                   "\n\nTimes Dead: " + timesDead.ToString () +
+                   "\nMultiplier Earned: " + GetMultiplier ().ToString ("n2") +
                    "\nNew Multiplier: " + (currentLifeMultiplier + GetMultiplier ()).ToString ("n2");
                }
 
@@ -452,13 +452,7 @@ using UnityEngine;
 
                bool AbleToUseMultiMedia(Item i)
                {
-                   bool answer = false;
-                   if (HasItem (i.multiMedia.requiredItem)) {
-                       answer = true;
-                   } else {
-                       answer = false;
-                   }
-                   return answer;
+                   return HasItem (i.multiMedia.requiredItem);
                }
 
                bool CheckToolReqs(TradeRecipe tr)
@@ -655,29 +649,25 @@ using UnityEngine;
                {
                    // The running maximum starts at 0, so the result is never below 0 and an empty
                    // list gives 0.
-                   double highest = -1;
-                   double tH = 0;
+                   double highest = 0;
                    foreach (double d in input) {
-                       if (tH < d) {
-                           tH = d;
+                       if (highest < d) {
+                           highest = d;
                        }
                    }
-                   highest = tH;
                    return highest;
                }
 
                double FindLowestNumber(List<double> input)
                {
-                   double lowest = -1;
                    // An empty list gives positive infinity. PlotLineGraph only calls this on
                    // non-empty lists.
-                   double tL = System.Double.PositiveInfinity;
+                   double lowest = System.Double.PositiveInfinity;
                    foreach (double d in input) {
-                       if (tL > d) {
-                           tL = d;
+                       if (lowest > d) {
+                           lowest = d;
                        }
                    }
-                   lowest = tL;
                    return lowest;
                }
 

@@ -504,15 +504,13 @@ public partial class Master : MonoBehaviour, IStoreListener {
 		if (File.Exists (Application.persistentDataPath + "/StockInfo.json")) {
 			File.Delete (Application.persistentDataPath + "/StockInfo.json");
 		}
-        JsonData createJson = JsonMapper.ToJson(stockHolder);
-        File.WriteAllText(Application.persistentDataPath + "/StockInfo.json", createJson.ToString());
+        File.WriteAllText(Application.persistentDataPath + "/StockInfo.json", JsonMapper.ToJson(stockHolder));
 	}
     void WriteJsonShare () {
 		if (File.Exists (Application.persistentDataPath + "/ShareInfo.json")) {
 			File.Delete (Application.persistentDataPath + "/ShareInfo.json");
 		}
-        JsonData createJson = JsonMapper.ToJson(stockShares);
-        File.WriteAllText(Application.persistentDataPath + "/ShareInfo.json", createJson.ToString());
+        File.WriteAllText(Application.persistentDataPath + "/ShareInfo.json", JsonMapper.ToJson(stockShares));
 	}
 	JsonData GetJsonStockData (int index, string name, int subIndex) {
 		// If no stock has a matching index, the caller gets a JsonData that wraps an empty string
