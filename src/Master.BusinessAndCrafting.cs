@@ -156,19 +156,6 @@ public partial class Master : MonoBehaviour, IStoreListener
         return index;
     }
 
-    private List<Item> FindAquiredItemsByType(Item.Type type)
-    {
-        List<Item> temp = new List<Item>();
-
-        foreach (Item I in inventory)
-        {
-            if (I.type == type)
-                temp.Add(I);
-        }
-
-        return temp;
-    }
-
     private void UpgradeBusiness(int stockOrCustomer)//0 is stock, 1 is customer
     {
         if (stockOrCustomer == 0)
@@ -447,7 +434,7 @@ public partial class Master : MonoBehaviour, IStoreListener
                                 inventory[FindInvIndexByName(crafting.itemProduced)].amount++;
 
                             RemoveCraftingMats(crafting);
-                            trades[SkillByRecipeType(crafting.type)].value++;
+                            trades[FindTradeIndexByName(crafting.type.ToString())].value++;
                             PressWSButton();
                             UpdateTradeText(FindTradeIndexByName(crafting.type.ToString()));
                             UnlockAllButtons();
@@ -600,20 +587,6 @@ public partial class Master : MonoBehaviour, IStoreListener
         }
 
         return has;
-    }
-
-    private int SkillByRecipeType(TradeRecipe.Type trt)
-    {
-        int i = -1;
-        string s = trt.ToString();
-
-        foreach (SkillScore sk in trades)
-        {
-            if (sk.name == s)
-                i = trades.IndexOf(sk);
-        }
-
-        return i;
     }
 
     private List<Item> FindInventoryItemsByType(Item.Type type)

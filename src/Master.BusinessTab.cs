@@ -76,7 +76,7 @@ public void SetUpBusiness () //updates business tab
 	//stock current inv
 
 	//find inv items
-	List<Item> stockItems = FindAquiredItemsByType (Item.Type.CraftedItem); //find items made locally
+	List<Item> stockItems = FindInventoryItemsByType (Item.Type.CraftedItem); //find items made locally
 	List<Item> craftedFood = GetCraftedFood (); //find food made locally
 	if (craftedFood.Count > 0) {
 		for (int y = 0; y < craftedFood.Count; y++) { //make the item list
