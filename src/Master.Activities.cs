@@ -763,12 +763,12 @@ public partial class Master : MonoBehaviour , IStoreListener
 					// cost is that entry's time plus the TV's own time.
 					if(ServiceRenderedOrItem(houseDDs[3].options[houseDDs[3].value].text) == "I")
 					{
-						StartHouseUse(inventory[index].timeCost + inventory[FindInvIndexByType(Item.Type.Television)].timeCost, 2, houseDDs[3].options[houseDDs[3].value].text);
+						StartHouseUse(inventory[index].timeCost + inventory[FindInvIndexByType(Item.Type.Television)].timeCost, button, houseDDs[3].options[houseDDs[3].value].text);
 					}
 					else
 					{
 						RenderedServiceItem RSI = FindRSIByName(houseDDs[3].options[houseDDs[3].value].text);
-						StartHouseUse(RSI.effects.timeCost + inventory[FindInvIndexByType(Item.Type.Television)].timeCost, 2, houseDDs[3].options[houseDDs[3].value].text);
+						StartHouseUse(RSI.effects.timeCost + inventory[FindInvIndexByType(Item.Type.Television)].timeCost, button, houseDDs[3].options[houseDDs[3].value].text);
 					}
 				} 
 				else
@@ -784,7 +784,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 			if(HasItemType(Item.Type.Gym))
 			{
 				int index = FindInvIndexByName(houseDDs[2].options[houseDDs[2].value].text);
-				StartHouseUse(inventory[index].timeCost, 3, houseDDs[2].options[houseDDs[2].value].text);
+				StartHouseUse(inventory[index].timeCost, button, houseDDs[2].options[houseDDs[2].value].text);
 			}
 			else
 			{Message("You have no workout equipment.");}
@@ -798,12 +798,12 @@ public partial class Master : MonoBehaviour , IStoreListener
 					int index = FindInvIndexByName(houseDDs[4].options[houseDDs[4].value].text);
 					if(ServiceRenderedOrItem(houseDDs[4].options[houseDDs[4].value].text) == "I")
 					{
-						StartHouseUse(inventory[index].timeCost + inventory[FindInvIndexByType(Item.Type.Computer)].timeCost, 4, houseDDs[4].options[houseDDs[4].value].text);
+						StartHouseUse(inventory[index].timeCost + inventory[FindInvIndexByType(Item.Type.Computer)].timeCost, button, houseDDs[4].options[houseDDs[4].value].text);
 					}
 					else
 					{
 						RenderedServiceItem RSI = FindRSIByName(houseDDs[4].options[houseDDs[4].value].text);
-						StartHouseUse(RSI.effects.timeCost + inventory[FindInvIndexByType(Item.Type.Computer)].timeCost, 4, houseDDs[4].options[houseDDs[4].value].text);
+						StartHouseUse(RSI.effects.timeCost + inventory[FindInvIndexByType(Item.Type.Computer)].timeCost, button, houseDDs[4].options[houseDDs[4].value].text);
 					}
 				}
 				else
@@ -821,7 +821,7 @@ public partial class Master : MonoBehaviour , IStoreListener
 				// Book labels carry a count suffix like food labels, stripped the same way using
 				// bookDigits.
 				int index = FindInvIndexByName(houseDDs[1].options[houseDDs[1].value].text.Substring(0, houseDDs[1].options[houseDDs[1].value].text.Length - 3 - bookDigits[houseDDs[1].value]));
-				StartHouseUse(inventory[index].timeCost, 5, inventory[index].name);
+				StartHouseUse(inventory[index].timeCost, button, inventory[index].name);
 			}
 		}
 	}

@@ -743,9 +743,9 @@ using UnityEngine;
                public void SwitchCurrentStockIndex(int index)
                {
                    if (index > 0) {
-                       // Moving forward wraps to 0 past index 9. Moving backward wraps to the last
-                       // stock.
-                       currentStockIndex = currentStockIndex + index > 9 ? 0 : currentStockIndex + index;
+                       // Moving forward wraps to 0 past the last stock. Moving backward wraps to
+                       // the last stock.
+                       currentStockIndex = currentStockIndex + index > stockHolder.Count - 1 ? 0 : currentStockIndex + index;
                    } else {
                        currentStockIndex = currentStockIndex + index < 0 ? stockHolder.Count - 1 : currentStockIndex + index;
                    }
