@@ -61,14 +61,14 @@ public void SetUpBusiness () //updates business tab
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Upgrade";
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, -buttonStartDistance - (buttonDev * 0), 0);
-		GameObject butthree = Instantiate (craftButtonPrefab, busBuyTextBox.transform.parent);
-		butthree.GetComponent<RectTransform>().localScale = Vector3.one;
-		butthree.GetComponentInChildren<Text>().text = "Upgrade";
-		butthree.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, -buttonStartDistance - (buttonDev * 1), 0);
+		GameObject buttonthree = Instantiate (craftButtonPrefab, busBuyTextBox.transform.parent);
+		buttonthree.GetComponent<RectTransform>().localScale = Vector3.one;
+		buttonthree.GetComponentInChildren<Text>().text = "Upgrade";
+		buttonthree.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, -buttonStartDistance - (buttonDev * 1), 0);
 		buttontwo.GetComponent<Button>().onClick.AddListener (() => UpgradeBusiness (0));
-		butthree.GetComponent<Button>().onClick.AddListener (() => UpgradeBusiness (1));
+		buttonthree.GetComponent<Button>().onClick.AddListener (() => UpgradeBusiness (1));
 		BusinessInstButtons.Add (buttontwo);
-		BusinessInstButtons.Add (butthree);
+		BusinessInstButtons.Add (buttonthree);
 	}
 
 	stockTextBox.text = string.Empty; //continue textbox updates
@@ -120,10 +120,10 @@ public void SetUpBusiness () //updates business tab
 		buttontwo.GetComponent<RectTransform>().localScale = Vector3.one;
 		buttontwo.GetComponentInChildren<Text>().text = "Hire";
 		buttontwo.GetComponent<RectTransform>().anchoredPosition = new Vector3(-128f, (buttonDistanceConstant * (currentAppList.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
-		GameObject butthree = Instantiate (craftButtonPrefab, appTextBox.transform.parent);
-		butthree.GetComponent<RectTransform>().localScale = Vector3.one;
-		butthree.GetComponentInChildren<Text>().text = "Reject";
-		butthree.GetComponent<RectTransform>().anchoredPosition = new Vector3(40f, (buttonDistanceConstant * (currentAppList.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
+		GameObject buttonthree = Instantiate (craftButtonPrefab, appTextBox.transform.parent);
+		buttonthree.GetComponent<RectTransform>().localScale = Vector3.one;
+		buttonthree.GetComponentInChildren<Text>().text = "Reject";
+		buttonthree.GetComponent<RectTransform>().anchoredPosition = new Vector3(40f, (buttonDistanceConstant * (currentAppList.Count + 1)) / 2 - buttonStartDistance - (buttonDev * i), 0);
 		// IndexOf returns i here, unless the same applicant object appears twice, in which case
 		// both rows map to the first occurrence. The value is fixed at build time, so every action
 		// must rebuild the tab or the remaining buttons will point at shifted slots.
@@ -131,8 +131,8 @@ public void SetUpBusiness () //updates business tab
 
 		buttontwo.GetComponent<Button>().onClick.AddListener (() => HireEmployee (snagged));
 		BusinessInstButtons.Add (buttontwo);
-		butthree.GetComponent<Button>().onClick.AddListener (() => RejectApp (snagged));
-		BusinessInstButtons.Add (butthree);
+		buttonthree.GetComponent<Button>().onClick.AddListener (() => RejectApp (snagged));
+		BusinessInstButtons.Add (buttonthree);
 	}
 
 	empTextBox.text = string.Empty; //empoyee list
